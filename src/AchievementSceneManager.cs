@@ -7,6 +7,7 @@ public class AchievementSceneManager : SingletonGame<AchievementSceneManager>
 {
     public AchievementItem itemPref;
     public UIGrid gridMain;
+    public UILabel txtMoney;
 
     void Start()
     {
@@ -63,6 +64,7 @@ public class AchievementSceneManager : SingletonGame<AchievementSceneManager>
 
     public void UpdateCoin()
     {
+        txtMoney.text = GameSharedPref.GetCoin() + "$";
     }
 
     void Update()

@@ -4,7 +4,6 @@ using DG.Tweening;
 using Holoville.HOTween;
 using Holoville.HOTween.Path;
 using UnityEngine;
-using Hospital;
 using Rooster;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Rooster;
-using Hospital;
 
 /// <summary>
 /// Range circle with sell and upgrade buttons shown around a tower that has been placed in a level.
@@ -60,7 +59,7 @@ public class CircleTool : MonoBehaviour
         trans.parent = towerParent;
         trans.localPosition = Vector3.zero;
         // The circle's scale is set to the tower's range, so the sprite is sized for a range of 1.
-        scaleRange.x = towerParent.GetComponent<TowerAI>().range;
+        scaleRange.x = towerParent.GetComponent<TowerAI>().rangePool;
         scaleRange.y = scaleRange.x;
         scaleRange.z = scaleRange.x;
         trans.localScale = scaleRange;
@@ -81,7 +80,7 @@ public class CircleTool : MonoBehaviour
         btnUpgrade.gameObject.SetActive(true);
         btnSell.gameObject.SetActive(true);
         trans.position = towerParent.transform.position;
-        scaleRange.x = towerParent.range;
+        scaleRange.x = towerParent.rangePool;
         scaleRange.y = scaleRange.x;
         scaleRange.z = scaleRange.x;
         trans.localScale = scaleRange;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Rooster;
 
 public class CrossAdsManager : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Rooster;
-using LordeDor;
 using DG.Tweening;
 
 public class MenuManager : MonoBehaviour {

@@ -29,6 +29,7 @@ public class PanelGameMode : MonoBehaviour {
 	}
 
 	public void Hide () {
+		gridGameMode.transform.DOLocalMoveY (-500, 0.5f );
 	}
 
 	public void OnClickCasule ()

@@ -92,7 +92,7 @@ public class PanelUpgrade : MonoBehaviour
         UpdateText();
         ShowStar();
         // The coin cost is cut off to a whole number before it is taken.
-        GameSharedPref.SetCoin((int)(GameSharedPref.GetCoin() - towerUpgrade.cost));
+        SelectionManager.Instance.UpdateMoney(-(int)towerUpgrade.cost);
     }
 
     public void UpdateText()

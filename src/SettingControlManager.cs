@@ -71,6 +71,7 @@ public class SettingControlManager : MonoBehaviour {
 		
 		HideGroup ();
 		PopupConfirm.Instance.Show ("Restart Misson", "Are you sure restart misson?", () => {
+			SettingControlManager.IsShow = false;
 			// Time.timeScale persists across scene loads, so it is reset here or the new scene
 			// would start frozen.
 			Time.timeScale = 1.0f;

@@ -1,4 +1,3 @@
-using Hospital;
 using PathologicalGames;
 using System;
 using System.Collections.Generic;

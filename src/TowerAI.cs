@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PathologicalGames;
 using Rooster;
-using tk2dRuntime.TileMap;
 using UnityEngine;
 
 /// <summary>
@@ -40,16 +39,19 @@ public  abstract class TowerAI : Tower
     }
 
     /// <summary>
-    /// Copies the base stats into the *Pool fields that upgrades change. It also clears target,
+    /// Copies the saved stats of its TowerPref (base plus permanent upgrades) into the *Pool fields
+    /// that in-level upgrades change, and the range into the tracker. It also clears target,
     /// firing state and the enemy set, so a respawned tower starts empty.
     /// </summary>
     public override void OnEnable()
     {
         base.OnEnable();
-        attackPool = attack;
-        rangePool = range;
-        timeAttackPool = timeAttack;
-        timeImpactPool = timeImpact;
+        towerPref = TowerConfig.Instance.GetTowerPref(towerAnim);
+        attackPool = towerPref.attack;
+        rangePool = towerPref.range;
+        timeAttackPool = towerPref.time_attack;
+        timeImpactPool = towerPref.time_impact;
+        targetTracker.range = Vector3.one * rangePool;
 
         // Stopping before starting means a re-enable never runs two checker loops.
         StopCoroutine(CHECK_ENEMIES);

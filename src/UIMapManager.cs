@@ -56,7 +56,7 @@ public class UIMapManager : SingletonGame<UIMapManager>
         TowerConfig.Instance.Init();
 
         // set state for game context
-        GameContext.Instance.SetGameState(GameState.MAIN_MENU);
+        GameContext.Instance.SetGameState(GameContext.MENU_GAME);
         GameContext.Instance.SetEndGame(false);
 
         // analytic

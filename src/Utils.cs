@@ -3,14 +3,14 @@ using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
 
-public class Utils
+public static class Utils
 {
-	public static void RegisterButtonListener(tk2dButton button, tk2dButton.ButtonHandlerDelegate listener)
+	public static void RegisterButtonListener(this tk2dButton button, tk2dButton.ButtonHandlerDelegate listener)
 	{
 		button.ButtonDownEvent += listener;
 	}
 
-	public static void SortSpriteTk2d(tk2dSprite sprite, int sortOrder)
+	public static void SortSpriteTk2d(this tk2dSprite sprite, int sortOrder)
 	{
 		sprite.SortingOrder = sortOrder;
 		foreach (Transform item in sprite.transform)
@@ -59,7 +59,7 @@ public class Utils
 		return gameObject;
 	}
 
-	public static void Sort(GameObject go, string layer)
+	public static void Sort(this GameObject go, string layer)
 	{
 		Renderer[] componentsInChildren = go.GetComponentsInChildren<Renderer>();
 		if (componentsInChildren != null)

@@ -61,7 +61,7 @@ public class RoosterAdManager : SingletonGame<RoosterAdManager>
 			{
 				try
 				{
-					gameInfo = JsonUtils.ParserDataFromJsonString<GameInfoData>(callback.json).data;
+					gameInfo = LevelLoader.ParserDataFromJsonString<GameInfoData>(callback.json).data;
 				}
 				catch (Exception)
 				{
@@ -112,7 +112,7 @@ public class RoosterAdManager : SingletonGame<RoosterAdManager>
                 {
                     if (active.json != null && active.json != string.Empty && active.json != "null")
                     {
-                        adConfig = JsonUtils.ParserDataFromJsonString<AdConfigData>(active.json).data;
+                        adConfig = LevelLoader.ParserDataFromJsonString<AdConfigData>(active.json).data;
                         if (adConfig != null)
                         {
                             HTTPClientMain.Instance.GET("/getAllAds/", HTTPData.CreateData(new string[] { "userId", "gameId" }, new string[] { userId, gameId }), delegate(HTTPResponseCallback callback)
@@ -120,7 +120,7 @@ public class RoosterAdManager : SingletonGame<RoosterAdManager>
                                 if (callback.json != null && callback.json != string.Empty)
                                 {
                                     Debug.Log(callback.json);
-                                    gameList = JsonUtils.ParserDataFromJsonString<GameAdData>(callback.json).data.ToList();
+                                    gameList = LevelLoader.ParserDataFromJsonString<GameAdData>(callback.json).data.ToList();
 
                                     // ItemAd slots already in the scene are loaded and reloaded
                                     // after the list arrives, so slots created before the response

@@ -1,0 +1,5 @@
+/// <summary>
+/// Machine-gun round: one enemy per shot.
+/// </summary>
+public class BulletMachine : BulletFly {
+}

@@ -1,0 +1,7 @@
+namespace Rooster
+{
+public enum EventCategory
+{
+    AchievementSuccess, ClickCrossAds, LevelFail, LevelPassed, ClickRestartGame, ClickExitMainGame, InAppSuccess, EquipTower, BuyTower
+}
+}

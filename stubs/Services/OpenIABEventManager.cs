@@ -1,0 +1,6 @@
+// Stand-in for OpenIAB's billing event component: present in the scene, does nothing.
+using UnityEngine;
+
+public class OpenIABEventManager : MonoBehaviour
+{
+}
