@@ -46,7 +46,11 @@ public class GameHost
 		string[] a = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		string output;
 		try { output = a.Length == 0 ? "" : Run(a[0], a.Skip(1).ToArray()); }
-		catch (Exception e) { output = "error: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e); }
+		catch (Exception e)
+		{
+			if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+			output = "error: " + (e is ArgumentException ? e.Message : e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace?.Split('\n')[0]);
+		}
 		string text = (output.Length > 0 ? output.TrimEnd('\n') + "\n" : "") + logs;
 		logs.Clear();
 		return text;
@@ -54,6 +58,8 @@ public class GameHost
 
 	string Run(string cmd, string[] a)
 	{
+		int need = cmd == "drag" ? 3 : cmd == "touch" ? 2 : cmd == "press" || cmd == "tap" || cmd == "wait" ? 1 : 0;
+		if (a.Length < need) return Help;
 		switch (cmd)
 		{
 			case "show": return Show();
@@ -70,10 +76,17 @@ public class GameHost
 				for (float t = F(a[0]); t > 1e-4f; t -= Engine.FrameTime) Engine.Step();
 				return "";
 		}
-		return "commands: show | press Type.Method [NAME] | tap NAME | drag NAME X Y | touch X Y [X2 Y2] | key escape | wait SECONDS | quit";
+		return Help;
 	}
 
-	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	const string Help = "commands: show | press Type.Method [NAME] | tap NAME | drag NAME X Y | touch X Y [X2 Y2] | key escape | wait SECONDS | quit";
+
+	static float F(string s)
+	{
+		float f;
+		if (!float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) throw new ArgumentException("not a number: " + s);
+		return f;
+	}
 
 	static IEnumerable<GameObject> Active() { return Engine.SceneObjects.Where(g => g && g.activeInHierarchy && !Hidden(g)).ToList(); }
 

@@ -27,16 +27,19 @@ public static partial class Scenes
 		Build.Add<LoadingManager>("LoadingManager", Root()).txtLoading = Build.Label("TxtLoading", null, "Loading");
 	}
 
+	// TowerConfig, kept across scenes by its own code, with the game context on the same object.
+	public static void Config()
+	{
+		if (Object.FindObjectOfType<TowerConfig>() != null) return;
+		var config = Build.Add<TowerConfig>("TowerConfig");
+		config.towerList = Prefabs.Towers;
+		config.towerItemList = Prefabs.TowerItems;
+		config.gameObject.AddComponent<GameContext>();
+	}
+
 	static void WorldScene()
 	{
-		// Kept across scenes by TowerConfig's own code, with the game context on the same object.
-		if (Object.FindObjectOfType<TowerConfig>() == null)
-		{
-			var config = Build.Add<TowerConfig>("TowerConfig");
-			config.towerList = Prefabs.Towers;
-			config.towerItemList = Prefabs.TowerItems;
-			config.gameObject.AddComponent<GameContext>();
-		}
+		Config();
 		var ui = Root();
 		var map = Build.Add<UIMapManager>("UIMapManager", ui);
 		map.gridMap = Build.Add<UIGrid>("Map", ui);
@@ -64,7 +67,7 @@ public static partial class Scenes
 		ads.autoLoadAd = ads.autoLoadAdBg = true;
 		ads.urlAdBg = HTTPClientMain.address + "/ad1.png";
 		Build.Add<OpenIABEventManager>("OpenIABEventManager");
-		Resources.Register("CrossAdsManager", CrossAds());
+		Resources.Register("CrossAdsManager", CrossAds().gameObject);
 	}
 
 	static CrossAdsManager CrossAds()
@@ -81,6 +84,7 @@ public static partial class Scenes
 
 	static void UpgradeScene()
 	{
+		Config();
 		var ui = Root();
 		Build.Add<MenuManager>("MenuManager", ui);
 		var sel = Build.Add<SelectionManager>("SelectionManager", ui);
@@ -161,6 +165,7 @@ public static partial class Scenes
 
 	static void TowerInfoScene()
 	{
+		Config();
 		var ui = Root();
 		var scene = Build.Add<TowerInfoScene>("TowerInfoScene", ui);
 		scene.gridMain = Build.Add<UIGrid>("Grid", scene.transform);

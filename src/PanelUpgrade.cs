@@ -88,11 +88,11 @@ public class PanelUpgrade : MonoBehaviour
         towerPref.time_attack = (float)Math.Round(towerPref.time_attack, 1);
         towerPref.time_impact = (float)Math.Round(towerPref.time_impact, 1);
 
+        // The coin cost is cut off to a whole number before it is taken.
+        SelectionManager.Instance.UpdateMoney(-(int)towerUpgrade.cost);
         TowerConfig.Instance.SaveTower();
         UpdateText();
         ShowStar();
-        // The coin cost is cut off to a whole number before it is taken.
-        SelectionManager.Instance.UpdateMoney(-(int)towerUpgrade.cost);
     }
 
     public void UpdateText()

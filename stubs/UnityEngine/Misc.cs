@@ -195,7 +195,7 @@ namespace UnityEngine
 			get
 			{
 				if (data == null)
-					data = (File.Exists(file) ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file)) : null) ?? new Dictionary<string, object>();
+					data = (File.Exists(file) ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None }) : null) ?? new Dictionary<string, object>();
 				return data;
 			}
 		}
