@@ -96,6 +96,7 @@ public class AdsTests
 		Assert.Equal(1, PlayerPrefs.GetInt("download_new_game"));
 		Assert.True(Logged(p, "OpenURL https://play.example/space-blaster"));
 		Assert.DoesNotContain("TxtTitle", visit(restart));
+		Directory.Delete(dir, true);
 	}
 
 	[Fact]

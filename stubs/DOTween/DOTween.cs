@@ -110,7 +110,15 @@ namespace DG.Tweening
 		}
 
 		internal static void Hook() { Engine.FrameUpdate -= Update; Engine.FrameUpdate += Update; }
-		internal static void Add(Tween t, List<Tween> list) { list.Add(t); Hook(); }
+		static int frame;
+		// Engine.Reset (frame count back to 0) drops the tweens of the world before it.
+		internal static void Add(Tween t, List<Tween> list)
+		{
+			if (Time.frameCount < frame) { active.Clear(); Holoville.HOTween.HOTween.tweens.Clear(); }
+			frame = Time.frameCount;
+			list.Add(t);
+			Hook();
+		}
 
 		static void Update() { Run(active); Run(Holoville.HOTween.HOTween.tweens); }
 
@@ -160,13 +168,9 @@ namespace DG.Tweening
 		public static Tweener DORotate(this Transform t, Vector3 to, float d) => To(t, d, () => t.eulerAngles, v => t.rotation = Quaternion.Euler(v),
 			a => a + new Vector3(Wrap(to.x - a.x), Wrap(to.y - a.y), Wrap(to.z - a.z)));
 
-		// Scale swings around its start vibrato times, fading out, in a random direction within randomness degrees of all axes.
+		// Scale swings around its start vibrato times, fading out (randomness is not modelled: the swing is even on all axes).
 		public static Tweener DOShakeScale(this Transform t, float d, float strength, int vibrato, float randomness)
-			=> new Tweener(t, d, _ =>
-			{
-				Vector3 a = t.localScale, dir = Quaternion.Euler(0, 0, UnityEngine.Random.Range(-randomness, randomness)) * Vector3.one;
-				return f => t.localScale = a + dir * (strength * (1 - f) * MathF.Sin(f * vibrato * 2 * MathF.PI));
-			});
+			=> new Tweener(t, d, _ => { Vector3 a = t.localScale; return f => t.localScale = a + Vector3.one * (strength * (1 - f) * MathF.Sin(f * vibrato * 2 * MathF.PI)); });
 
 		public static Tweener DOPath(this Transform t, Vector3[] path, float d, PathType type = PathType.Linear, PathMode mode = PathMode.Ignore, int resolution = 10, Color? gizmoColor = null)
 			=> new Tweener(t, d, tw => Paths.Run(tw, v => t.position = v, Paths.Nodes(t.position, path, Vector3.zero, false),
@@ -227,7 +231,7 @@ namespace DG.Tweening
 				int w = 0;
 				while (w + 2 < at.Length && at[w + 2] <= d) w++;
 				if (w < fired) fired = w;
-				while (fired < w) tw.onWaypoint?.Invoke(++fired);
+				for (; fired < w; fired++) tw.onWaypoint?.Invoke(fired + 1);
 			};
 		}
 	}
