@@ -47,12 +47,18 @@ namespace DG.Tweening
 			if (!killed && elapsed >= Total) { killed = true; onComplete?.Invoke(); }
 		}
 
-		public void Kill(bool complete = false)
+		internal void KillTween(bool complete)
 		{
 			if (killed) return;
 			killed = true;
 			if (complete && loops >= 0) { Seek(Total); onComplete?.Invoke(); }
 		}
+	}
+
+	public static class TweenExtensions
+	{
+		// As in DOTween, killing a null tween does nothing.
+		public static void Kill(this Tween t, bool complete = false) { if (t != null) t.KillTween(complete); }
 	}
 
 	public class Tweener : Tween
@@ -106,7 +112,7 @@ namespace DG.Tweening
 
 		public static void Kill(object target, bool complete = false)
 		{
-			foreach (var t in active.ToArray()) if (t.target == target) t.Kill(complete);
+			foreach (var t in active.ToArray()) if (t.target == target) t.KillTween(complete);
 		}
 
 		internal static void Hook() { Engine.FrameUpdate -= Update; Engine.FrameUpdate += Update; }

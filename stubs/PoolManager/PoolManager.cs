@@ -119,6 +119,8 @@ namespace PathologicalGames
 		bool Within(Targetable t, Vector3 p)
 		{
 			if (t == null || !t.enabled || !t.gameObject.activeInHierarchy) return false;
+			Collider c = t.GetComponent<Collider>();
+			if (c != null && !c.enabled) return false; // detection goes through the target's collider
 			Vector3 q = t.transform.position;
 			float dx = q.x - p.x, dy = q.y - p.y;
 			return dx * dx + dy * dy <= range.x * range.x;
