@@ -15,8 +15,7 @@ public static partial class Scenes
 	{
 		var c = Build.Add<tk2dCamera>(name);
 		c.transform.position = new Vector3(0, 0, -10);
-		var cam = c.GetComponent<Camera>() ?? c.gameObject.AddComponent<Camera>();
-		cam.orthographic = true;
+		c.GetComponent<Camera>().orthographic = true;
 		c.CameraSettings.orthographicSize = 3.2f;
 		if (main) c.gameObject.tag = "MainCamera";
 		return c;

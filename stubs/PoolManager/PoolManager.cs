@@ -91,27 +91,39 @@ namespace PathologicalGames
 
 		void OnEnable() { Active.Add(this); }
 
-		void OnDisable() { Active.Remove(this); }
+		// As the plug-in does, a target that goes away is lost by its trackers at once.
+		void OnDisable()
+		{
+			Active.Remove(this);
+			foreach (TargetTracker t in TargetTracker.All.ToArray()) t.Lose(this);
+		}
 	}
 
 	public class TargetTracker : MonoBehaviour
 	{
 		public Vector3 range;
+		internal static readonly List<TargetTracker> All = new List<TargetTracker>();
 		readonly List<Targetable> inRange = new List<Targetable>();
 
-		void OnEnable() { Engine.PhysicsStep += Step; }
+		void OnEnable() { Engine.PhysicsStep += Step; All.Add(this); }
 
 		void OnDisable()
 		{
 			Engine.PhysicsStep -= Step;
+			All.Remove(this);
 			inRange.Clear();
+		}
+
+		internal void Lose(Targetable t)
+		{
+			if (inRange.Remove(t)) t.Raise(this, false);
 		}
 
 		void Step()
 		{
 			Vector3 p = transform.position;
 			foreach (Targetable t in inRange.ToArray())
-				if (!Within(t, p)) { inRange.Remove(t); t.Raise(this, false); }
+				if (!Within(t, p)) Lose(t);
 			foreach (Targetable t in Targetable.Active.ToArray())
 				if (this != null && enabled && !inRange.Contains(t) && Within(t, p)) { inRange.Add(t); t.Raise(this, true); }
 		}
