@@ -90,9 +90,10 @@ public class GameHost
 
 	static IEnumerable<GameObject> Active() { return Engine.SceneObjects.Where(g => g && g.activeInHierarchy && !Hidden(g)).ToList(); }
 
-	// A popup faded out by its TweenAlpha is on screen but not seen.
+	// A popup faded out by its TweenAlpha, or game text parked far off-screen, is not seen.
 	static bool Hidden(GameObject g)
 	{
+		if (g.GetComponent<tk2dTextMesh>() != null && Camera.main != null && Vector2.Distance(g.transform.position, Camera.main.transform.position) > 10) return true;
 		for (Transform t = g.transform; t != null; t = t.parent)
 		{
 			var fade = t.GetComponent<TweenAlpha>();
