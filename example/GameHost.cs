@@ -93,7 +93,7 @@ public class GameHost
 	// A popup faded out by its TweenAlpha, or game text parked far off-screen, is not seen.
 	static bool Hidden(GameObject g)
 	{
-		if (g.GetComponent<tk2dTextMesh>() != null && Camera.main != null && Vector2.Distance(g.transform.position, Camera.main.transform.position) > 10) return true;
+		if ((g.GetComponent<tk2dTextMesh>() != null || g.GetComponent<tk2dBaseSprite>() != null || g.GetComponent<tk2dButton>() != null) && Camera.main != null && Vector2.Distance(g.transform.position, Camera.main.transform.position) > 10) return true;
 		for (Transform t = g.transform; t != null; t = t.parent)
 		{
 			var fade = t.GetComponent<TweenAlpha>();
@@ -114,8 +114,15 @@ public class GameHost
 			&& m.GetParameters().Length == 0 && m.DeclaringType.IsSubclassOf(typeof(MonoBehaviour)) && !Lifecycle.Contains(m.Name));
 	}
 
-	// Name shown for an object: its own name, or Parent/Name when another object shares it.
+	// Name shown for an object: its own name, or Parent/Name when another object shares it, and #k for the k-th of the same.
 	static string Label(GameObject g, List<GameObject> all)
+	{
+		string name = Path(g, all);
+		var same = all.Where(o => Path(o, all) == name).ToList();
+		return same.Count > 1 ? name + "#" + (same.IndexOf(g) + 1) : name;
+	}
+
+	static string Path(GameObject g, List<GameObject> all)
 	{
 		Transform p = g.transform.parent;
 		return p != null && all.Count(o => o.name == g.name) > 1 ? p.name + "/" + g.name : g.name;
@@ -138,7 +145,9 @@ public class GameHost
 
 	static GameObject Named(string spec)
 	{
-		GameObject g = Active().FirstOrDefault(o => Matches(o, spec));
+		int k = spec.Contains('#') ? int.Parse(spec.Substring(spec.LastIndexOf('#') + 1)) : 1;
+		if (spec.Contains('#')) spec = spec.Substring(0, spec.LastIndexOf('#'));
+		GameObject g = Active().Where(o => Matches(o, spec)).Skip(k - 1).FirstOrDefault();
 		if (g == null) throw new ArgumentException("no active object " + spec);
 		return g;
 	}
@@ -152,7 +161,7 @@ public class GameHost
 			var l = g.GetComponent<UILabel>();
 			var t = g.GetComponent<tk2dTextMesh>();
 			string text = l != null ? l.text : t != null ? t.text : null;
-			if (!string.IsNullOrEmpty(text)) sb.Append("  ").Append(Label(g, all)).Append(": ").Append(text.Replace("\n", " / ")).Append('\n');
+			if (!string.IsNullOrEmpty(text)) sb.Append("  ").Append(Path(g, all)).Append(": ").Append(text.Replace("\n", " / ")).Append('\n');
 		}
 		var taps = all.Where(Tappable).Select(g => Label(g, all)).ToList();
 		if (taps.Count > 0) sb.Append("tap: ").Append(string.Join(", ", taps)).Append('\n');
@@ -172,7 +181,7 @@ public class GameHost
 	{
 		int dot = target.LastIndexOf('.');
 		string type = target.Substring(0, dot), method = target.Substring(dot + 1);
-		var b = Active().Where(g => name == null || Matches(g, name)).SelectMany(Up)
+		var b = (name == null ? Active() : new[] { Named(name) }).SelectMany(Up)
 			.FirstOrDefault(c => c != null && c.enabled && c.GetType().Name == type);
 		if (b == null) throw new ArgumentException("no active " + type + (name != null ? " on " + name : ""));
 		MethodInfo m = b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
@@ -227,11 +236,7 @@ public class GameHost
 		int n = Math.Min(2, p.Length / 2);
 		var pts = Enumerable.Range(0, n).Select(i => new Vector2(p[2 * i], p[2 * i + 1])).ToArray();
 		bool moved = lastTouch.Length == n;
-		Input.SetTouches(pts.Select((v, i) => new Touch
-		{
-			fingerId = i, position = v, phase = moved ? TouchPhase.Moved : TouchPhase.Began,
-			deltaPosition = moved ? v - lastTouch[i] : Vector2.zero
-		}).ToArray());
+		Input.SetTouches(pts.Select(v => new Touch { position = v, phase = moved ? TouchPhase.Moved : TouchPhase.Began }).ToArray());
 		lastTouch = pts;
 		Engine.Step();
 		return "";
@@ -247,6 +252,8 @@ public class GameHost
 		{
 			output.Write(host.Execute(line));
 			output.Flush();
+			if (host.Log.Contains("Quit")) break; // Application.Quit ends the game
+
 		}
 		host.Stop();
 	}

@@ -15,7 +15,6 @@ public static partial class Scenes
 	{
 		var c = Build.Add<tk2dCamera>(name);
 		c.transform.position = new Vector3(0, 0, -10);
-		c.GetComponent<Camera>().orthographic = true;
 		c.CameraSettings.orthographicSize = 3.2f;
 		if (main) c.gameObject.tag = "MainCamera";
 		return c;

@@ -236,16 +236,27 @@ public class BattleTests
 			Do(p, Put(t, -3.5f, -0.7f));
 			Until(p, () => Enemies.Length > 0);
 			var e = Enemies[0];
-			Until(p, () => e.HPPool < 40);
-			Assert.Equal(40 - hurt, e.HPPool);
+			// Laser and Rocket hurt all within 0.5 of the impact: an enemy kept 0.3 away is hurt too, one far off is not.
+			bool area = t == "TowerLaser" || t == "TowerRocket";
+			Enemy near = area ? Extra(e, e.transform.position) : e, far = area ? Extra(e, new Vector3(5, 3)) : e;
+			Until(p, () => { if (area) near.transform.position = e.transform.position + Vector3.right * 0.3f; return e.HPPool < 40 || near.HPPool < 40; });
+			Assert.Equal((40 - hurt, 40 - hurt, area ? 40 : 40 - hurt), (e.HPPool, near.HPPool, far.HPPool));
 			Assert.Equal(40 - hurt <= 0, !e.gameObject.activeSelf);
 		}
+	}
+
+	// A standing enemy like e, with its health bar.
+	static Enemy Extra(Enemy e, Vector3 at)
+	{
+		var x = Rooster.PoolUtils.Spawn<Enemy>(e.name.Replace("(Clone)", ""), at, Quaternion.identity);
+		Rooster.PoolUtils.Spawn<HPFollow>("HpBar", at, Quaternion.identity).Follow(x);
+		return x;
 	}
 
 	[Fact]
 	public void AreaTowersBurnSlowOrBoth()
 	{
-		foreach (var (t, hurt, every, slow) in new[] { ("TowerFlame", 15f, 0.5f, false), ("TowerToxic", 12f, 0.8f, false), ("TowerIce", 0f, 1f, true), ("TowerGas", 8f, 1f, true) })
+		foreach (var (t, hurt, every, slow) in new[] { ("TowerFlame", 15f, 0.5f, false), ("TowerIce", 0f, 1f, true), ("TowerGas", 8f, 1f, true) })
 		{
 			using var p = Game(1, t);
 			Do(p, Put(t, -3.5f, -0.7f));

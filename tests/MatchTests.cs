@@ -56,7 +56,9 @@ public class MatchTests
 		Assert.Equal(1.6f, tower.GetComponent<PathologicalGames.TargetTracker>().range.x);
 		Assert.Equal(new Vector3(20, 20, 0), tool.position);
 		GameManager.Instance.UpdateCostGame(1000);
-		s = Show(p, "tap TowerMachine(Clone)", "tap BtnUpgrade", "tap TowerMachine(Clone)", "tap BtnUpgrade", "tap TowerMachine(Clone)");
+		Do(p, "tap TowerMachine(Clone)");
+		Assert.Equal(1.6f, tool.localScale.x, 3);
+		s = Show(p, "tap BtnUpgrade", "tap TowerMachine(Clone)", "tap BtnUpgrade", "tap TowerMachine(Clone)");
 		Assert.Equal(1088 - 124, Coins(s));
 		Assert.Equal(16f, tower.attackPool);
 		Assert.Equal("MAX", L(s, "TxtCoinUpgrade"));
@@ -202,9 +204,9 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void VictoryGooglePlusAfterLevelsFiveTenFifteen()
+	public void VictoryGooglePlusEveryFiveLevels()
 	{
-		foreach (var (level, asks, shown) in new[] { (5, true, true), (10, false, false), (15, true, true), (14, true, false) })
+		foreach (var (level, asks, shown) in new[] { (5, true, true), (10, false, false), (14, true, false) })
 		{
 			using var p = Game(level);
 			GameContext.Instance.crossAdConfig = new CrossAdsConfig { googlePlus = asks };

@@ -17,9 +17,9 @@ namespace Holoville.HOTween.Plugins
 	public class PlugVector3Path
 	{
 		internal Vector3[] points;
-		internal bool relative, curved, is2D, closed, orient;
+		internal bool relative, is2D, closed, orient;
 
-		public PlugVector3Path(Vector3[] path, bool isRelative, PathType type) { points = path; relative = isRelative; curved = type == PathType.Curved; }
+		public PlugVector3Path(Vector3[] path, bool isRelative, PathType type) { points = path; relative = isRelative; }
 		public PlugVector3Path Is2D(bool on) { is2D = on; return this; }
 		public PlugVector3Path ClosePath() { closed = true; return this; }
 		public PlugVector3Path OrientToPath() { orient = true; return this; }
@@ -31,20 +31,19 @@ namespace Holoville.HOTween
 	using Holoville.HOTween.Core;
 	using Holoville.HOTween.Plugins;
 
-	public enum EaseType { Linear, EaseOutQuad }
-	public enum PathType { Linear, Curved }
+	public enum EaseType { Linear }
+	public enum PathType { Linear }
 
 	public class TweenParms
 	{
 		internal string prop;
 		internal PlugVector3Path plug;
 		internal int loops = 1;
-		internal EaseType ease = EaseType.EaseOutQuad;
 		internal TweenDelegate.TweenCallback onComplete;
 
 		public TweenParms Prop(string name, PlugVector3Path path) { prop = name; plug = path; return this; }
 		public TweenParms Loops(int n) { loops = n; return this; }
-		public TweenParms Ease(EaseType e) { ease = e; return this; }
+		public TweenParms Ease(EaseType e) { return this; }
 		public TweenParms OnComplete(TweenDelegate.TweenCallback f) { onComplete = f; return this; }
 	}
 
@@ -63,9 +62,9 @@ namespace Holoville.HOTween
 			{
 				var start = (Vector3)prop.GetValue(target);
 				return DG.Tweening.Paths.Run(tw, v => prop.SetValue(target, v), DG.Tweening.Paths.Nodes(start, plug.points, plug.relative ? start : Vector3.zero, plug.closed),
-					plug.curved ? 10 : 1, plug.orient ? target as Transform : null, plug.is2D, 0.01f);
+					1, plug.orient ? target as Transform : null, plug.is2D, 0.01f);
 			}, tweens)
-			{ loops = p.loops, ease = p.ease == EaseType.Linear ? DG.Tweening.Ease.Linear : DG.Tweening.Ease.OutQuad, onComplete = p.onComplete == null ? null : () => p.onComplete() };
+			{ loops = p.loops, ease = DG.Tweening.Ease.Linear, onComplete = p.onComplete == null ? null : () => p.onComplete() };
 		}
 	}
 }

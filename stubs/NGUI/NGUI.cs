@@ -30,9 +30,6 @@ public class UIButtonScale : MonoBehaviour { }
 
 public class UIGrid : MonoBehaviour
 {
-	public float cellWidth = 200f;
-	public float cellHeight = 200f;
-	public int maxPerLine;
 	public bool repositionNow;
 
 	void Start() { Reposition(); }
@@ -47,11 +44,7 @@ public class UIGrid : MonoBehaviour
 		List<Transform> list = new List<Transform>();
 		foreach (Transform t in transform) if (t.gameObject.activeSelf) list.Add(t);
 		list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		for (int i = 0; i < list.Count; i++)
-		{
-			int x = maxPerLine > 0 ? i % maxPerLine : i, y = maxPerLine > 0 ? i / maxPerLine : 0;
-			list[i].localPosition = new Vector3(x * cellWidth, -y * cellHeight, list[i].localPosition.z);
-		}
+		for (int i = 0; i < list.Count; i++) list[i].localPosition = new Vector3(i * 200f, 0, list[i].localPosition.z);
 	}
 }
 
@@ -68,7 +61,7 @@ public abstract class UITweener : MonoBehaviour
 {
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
-	public float tweenFactor { get; private set; }
+	float tweenFactor;
 	int direction;
 
 	public void PlayForward() { direction = 1; }
@@ -125,7 +118,6 @@ public static class NGUITools
 		t.localPosition = Vector3.zero;
 		t.localRotation = Quaternion.identity;
 		t.localScale = Vector3.one;
-		go.layer = parent.layer;
 		return go;
 	}
 }

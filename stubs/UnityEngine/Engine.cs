@@ -31,8 +31,7 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = Time.fixedDeltaTime = FrameTime;
-			Time.unscaledTime += FrameTime;
+			Time.unscaledDeltaTime = FrameTime;
 			Time.realtimeSinceStartup += FrameTime;
 			Time.deltaTime = FrameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -125,10 +124,10 @@ namespace UnityEngine
 			catch (Exception x) { Log("Exception: " + (x.InnerException ?? x)); }
 			return true;
 		}
-		internal static void Send(GameObject g, string m, object arg, SendMessageOptions o)
+		internal static void Send(GameObject g, string m, SendMessageOptions o)
 		{
 			bool got = false;
-			if (g.activeInHierarchy) foreach (var b in g.comps.OfType<MonoBehaviour>().ToArray()) got |= !b.dead && Call(b, m, arg);
+			if (g.activeInHierarchy) foreach (var b in g.comps.OfType<MonoBehaviour>().ToArray()) got |= !b.dead && Call(b, m);
 			if (!got && o == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + m + " has no receiver!");
 		}
 
@@ -215,7 +214,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + b.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { b = b, name = name, root = e };
+			var c = new Coroutine { b = b, name = name };
 			c.stack.Push(e);
 			routines.Add(c);
 			Advance(c);
@@ -277,7 +276,7 @@ namespace UnityEngine
 		}
 		static GameObject Dup(GameObject s, Dictionary<Object, Object> map, Transform parent)
 		{
-			var g = new GameObject(s.name) { tag = s.tag, layer = s.layer, self = s.self };
+			var g = new GameObject(s.name) { tag = s.tag, self = s.self };
 			map[s] = g;
 			map[s.transform] = g.transform;
 			var t = g.transform;

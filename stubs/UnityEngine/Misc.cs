@@ -9,40 +9,31 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float timeScale = 1f, deltaTime, time, unscaledDeltaTime, unscaledTime, realtimeSinceStartup, fixedDeltaTime = 0.02f;
+		public static float timeScale = 1f, deltaTime, time, unscaledDeltaTime, realtimeSinceStartup;
 		public static int frameCount;
-		internal static void Reset() { timeScale = 1f; deltaTime = time = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = 0f; frameCount = 0; }
+		internal static void Reset() { timeScale = 1f; deltaTime = time = unscaledDeltaTime = realtimeSinceStartup = 0f; frameCount = 0; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Menu = 319, Mouse0 = 323 }
+	public enum TouchPhase { Began, Moved, Stationary }
+	public enum KeyCode { Escape = 27 }
 	public struct Touch
 	{
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
-		public int fingerId, tapCount;
 	}
 
 	public static class Input
 	{
 		static Touch[] touchList = new Touch[0];
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-		static bool prevButton;
 		public static Vector3 mousePosition { get; set; }
-		public static bool mouseButton;
-		public static bool multiTouchEnabled { get; set; }
 		public static void SetTouches(params Touch[] t) { touchList = t; }
 		public static void PressKey(KeyCode k) { keys.Add(k); }
 		public static bool GetKeyDown(KeyCode k) { return keys.Contains(k); }
-		public static bool GetKey(KeyCode k) { return keys.Contains(k); }
-		public static bool GetMouseButton(int b) { return b == 0 && mouseButton; }
-		public static bool GetMouseButtonDown(int b) { return b == 0 && mouseButton && !prevButton; }
-		public static bool GetMouseButtonUp(int b) { return b == 0 && !mouseButton && prevButton; }
 		public static int touchCount { get { return touchList.Length; } }
 		public static Touch GetTouch(int i) { return touchList[i]; }
-		public static Touch[] touches { get { return touchList.ToArray(); } }
-		internal static void EndFrame() { touchList = new Touch[0]; keys.Clear(); prevButton = mouseButton; }
-		internal static void Reset() { EndFrame(); mouseButton = prevButton = false; mousePosition = Vector3.zero; }
+		internal static void EndFrame() { touchList = new Touch[0]; keys.Clear(); }
+		internal static void Reset() { EndFrame(); mousePosition = Vector3.zero; }
 	}
 
 	public static class Screen
@@ -53,7 +44,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public static Camera main
 		{
@@ -87,25 +77,22 @@ namespace UnityEngine
 	{
 		public Vector3[] positions = new Vector3[2];
 		public int positionCount { get { return positions.Length; } set { Array.Resize(ref positions, value); } }
-		public void SetVertexCount(int n) { positionCount = n; }
 		public void SetPosition(int i, Vector3 p)
 		{
 			if (i < 0 || i >= positions.Length) Debug.LogError("LineRenderer.SetPosition index " + i + " out of bounds!");
 			else positions[i] = p;
 		}
-		public Vector3 GetPosition(int i) { return positions[i]; }
 	}
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying;
-		public void Play() { isPlaying = true; Engine.Log("Particles " + name + ": play"); }
-		public void Stop() { isPlaying = false; }
+		public void Play() { Engine.Log("Particles " + name + ": play"); }
+		public void Stop() { }
 	}
 
 	public class Collider : Component
 	{
-		public bool enabled = true, isTrigger;
+		public bool enabled = true;
 	}
 	public class BoxCollider : Collider
 	{
@@ -127,23 +114,13 @@ namespace UnityEngine
 		string t;
 		public TextAsset(string text) { t = text; }
 		public string text { get { return t; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(t); } }
 		public override string ToString() { return t; }
 	}
-	public class Texture : Object
-	{
-		public int width, height;
-	}
+	public class Texture : Object { }
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public bool LoadImage(byte[] data)
-		{
-			if (data == null || data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
-			width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
-			height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
-			return true;
-		}
+		public Texture2D(int width, int height) { }
+		public bool LoadImage(byte[] data) { return data != null && data.Length > 3 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G'; }
 	}
 
 	public class AudioClip : Object
@@ -153,15 +130,14 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop, mute, playOnAwake = true;
-		public float volume = 1f, pitch = 1f;
+		public bool loop;
 		bool playing;
 		float started;
 		public bool isPlaying { get { return playing && (loop || clip == null || Time.realtimeSinceStartup - started < clip.length); } }
 		public void Play() { playing = true; started = Time.realtimeSinceStartup; Record(clip, loop ? " (loop)" : ""); }
 		public void Stop() { playing = false; }
 		public void PlayOneShot(AudioClip c, float volumeScale = 1f) { Record(c, " (one shot)"); }
-		void Record(AudioClip c, string how) { Engine.Log("Audio " + name + ": play " + (c == null ? "nothing" : c.name) + how + (mute ? " (muted)" : "")); }
+		void Record(AudioClip c, string how) { Engine.Log("Audio " + name + ": play " + (c == null ? "nothing" : c.name) + how); }
 	}
 
 	public static class Resources
@@ -170,7 +146,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 		public static void Register(string path, Object asset) { assets[path] = asset; }
 		internal static void Reset() { assets.Clear(); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type type)
 		{
@@ -207,17 +182,12 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
-		public static bool HasKey(string key) { return D.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (D.Remove(key)) Save(); }
 		public static void DeleteAll() { D.Clear(); Save(); }
 	}
 
-	public enum RuntimePlatform { WindowsPlayer, OSXPlayer, LinuxPlayer, Android, IPhonePlayer }
 	public static class Application
 	{
-		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static bool isPlaying { get { return true; } }
-		public static string loadedLevelName { get { return Engine.LoadedScene; } }
 		public static void LoadLevel(string name) { Engine.pendingLevel = name; }
 		public static void OpenURL(string url) { Engine.Log("OpenURL " + url); }
 		public static void Quit() { Engine.Log("Quit"); }
@@ -233,22 +203,12 @@ namespace UnityEngine
 		public static void Log(object message) { Engine.Log(message + ""); }
 		public static void LogWarning(object message) { Engine.Log("Warning: " + message); }
 		public static void LogError(object message) { Engine.Log("Error: " + message); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8f) { } }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public class RequireComponent : Attribute
-	{
-		public Type m_Type0, m_Type1, m_Type2;
-		public RequireComponent(Type t0, Type t1 = null, Type t2 = null) { m_Type0 = t0; m_Type1 = t1; m_Type2 = t2; }
-	}
+	[AttributeUsage(AttributeTargets.Class)] public class RequireComponent : Attribute { public Type m_Type0; public RequireComponent(Type t0) { m_Type0 = t0; } }
 }
