@@ -66,6 +66,12 @@ public static partial class Scenes
 		ads.gameId = "td2";
 		ads.autoLoadAd = ads.autoLoadAdBg = true;
 		ads.urlAdBg = HTTPClientMain.address + "/ad1.png";
+		for (int i = 0; i < 2; i++)
+		{
+			var slot = Build.Add<ItemAd>("Ad" + i, ui);
+			slot.index = i;
+			slot.title = Build.Label("Title", slot.transform);
+		}
 		Build.Add<OpenIABEventManager>("OpenIABEventManager");
 		Resources.Register("CrossAdsManager", CrossAds().gameObject);
 	}

@@ -68,7 +68,8 @@ public class AdsTests
 		foreach (var f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "AdServerData")))
 			File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
 		string config = Path.Combine(dir, "CrossAdsConfigAndroid_td2.txt"), text = File.ReadAllText(config);
-		File.WriteAllText(config, text.Replace("\"upgradeVersion\":8", "\"upgradeVersion\":9").Replace("\"gameAdInter\":false", "\"gameAdInter\":true"));
+		File.WriteAllText(config, text.Replace("\"upgradeVersion\":8", "\"upgradeVersion\":9"));
+		PlayerPrefs.DeleteKey("download_new_game");
 		File.WriteAllText(Path.Combine(dir, "getActiveGame.json"), "null");
 		Serve(p, dir);
 		Func<Action, string> visit = go =>
@@ -87,7 +88,7 @@ public class AdsTests
 		// An active game of "null" stops the ads fetch before getAllAds.
 		Assert.DoesNotContain(p.Host.Ads.Requests, r => r.StartsWith("/getAllAds/"));
 
-		File.WriteAllText(config, text.Replace("\"gameAdInter\":false", "\"gameAdInter\":true"));
+		File.WriteAllText(config, text);
 		Assert.Contains("TxtTitle: New Game", visit(back));
 		p.Do("press PopupConfirm.OnClickNo");
 		Assert.DoesNotContain("TxtTitle", visit(back));
@@ -116,18 +117,6 @@ public class AdsTests
 	public void AdServiceOnStart()
 	{
 		using var p = new Play();
-		var load = Engine.SceneLoader;
-		Engine.SceneLoader = name =>
-		{
-			load(name);
-			if (name != "WorldScene") return;
-			for (int i = 0; i < 2; i++)
-			{
-				var slot = Build.Add<ItemAd>("Ad" + i);
-				slot.index = i;
-				slot.title = Build.Label("Title", slot.transform);
-			}
-		};
 		p.ToWorld();
 		var ads = UnityEngine.Object.FindObjectOfType<RoosterAdManager>();
 		Until(p, () => ads.gameInfo != null && Asked(p, "/addLogs/?objectType=gameAd&detail=ad2&type=view&userId=player"));

@@ -10,6 +10,9 @@ public class Play : IDisposable
 
 	public Play()
 	{
+		// The cross-promotion's new game counts as downloaded, so its prompt stands over no other job's screen.
+		UnityEngine.PlayerPrefs.FilePath = prefs;
+		UnityEngine.PlayerPrefs.SetInt("download_new_game", 1);
 		Host = new GameHost(prefs);
 		Host.Start();
 	}

@@ -29,7 +29,9 @@ public static class BPNetworkUtils
     public static IEnumerator Get(string url, Action<byte[], string> done)
     {
         var task = client.GetByteArrayAsync(url);
-        while (!task.IsCompleted) yield return null;
+        yield return null;
+        // The answer is taken on the next frame, so it comes at the same game time however fast frames run.
+        try { task.Wait(); } catch (AggregateException) { }
         if (task.IsCompletedSuccessfully) done(task.Result, null);
         else done(null, url + ": " + task.Exception.GetBaseException().Message);
     }
