@@ -310,7 +310,7 @@ public class BattleTests
 		var riders = Riders();
 		Assert.Equal(2, riders.Length);
 		// Hidden riders are neither seen nor gassed while the jeep is, but slow down with it.
-		Until(p, () => jeep.HPPool < 150);
+		Until(p, () => jeep.HPPool < 100);
 		Assert.All(riders, r => Assert.False(r.GetComponent<Renderer>().enabled || r.GetComponent<Collider>().enabled));
 		Assert.All(riders, r => Assert.Equal(0.4f, r.tween.timeScale));
 		Until(p, () => !jeep.gameObject.activeSelf);
