@@ -45,7 +45,12 @@ public class GameHost
 	{
 		string[] a = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		string output;
-		try { output = a.Length == 0 ? "" : Run(a[0], a.Skip(1).ToArray()); }
+		string scene = Engine.LoadedScene;
+		try
+		{
+			output = a.Length == 0 ? "" : Run(a[0], a.Skip(1).ToArray());
+			if (Engine.LoadedScene != scene) Engine.Step(); // a new scene gets its first frame (Start) before the player looks
+		}
 		catch (Exception e)
 		{
 			if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
