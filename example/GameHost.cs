@@ -16,6 +16,7 @@ public class GameHost
 	readonly string prefsPath;
 	readonly StringBuilder logs = new StringBuilder();
 	Vector2[] lastTouch = new Vector2[0];
+	bool fresh;
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 	static readonly string[] Lifecycle = { "OnEnable", "OnDisable", "OnDestroy", "OnClick", "OnMouseDown", "OnMouseUp", "OnMouseDrag", "OnApplicationQuit", "OnApplicationPause" };
 
@@ -48,8 +49,10 @@ public class GameHost
 		string scene = Engine.LoadedScene;
 		try
 		{
+			// A scene just loaded gets its first frame (Start) before the player looks at it.
+			if (a.Length > 0 && a[0] == "show" && fresh) Engine.Step();
 			output = a.Length == 0 ? "" : Run(a[0], a.Skip(1).ToArray());
-			if (Engine.LoadedScene != scene) Engine.Step(); // a new scene gets its first frame (Start) before the player looks
+			fresh = Engine.LoadedScene != scene;
 		}
 		catch (Exception e)
 		{
