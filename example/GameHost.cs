@@ -49,8 +49,8 @@ public class GameHost
 		string scene = Engine.LoadedScene;
 		try
 		{
-			// A scene just loaded gets its first frame (Start) before the player looks at it.
-			if (a.Length > 0 && a[0] == "show" && fresh) Engine.Step();
+			// A scene just loaded gets its first frame (Start) before the player acts on it.
+			if (a.Length > 0 && a[0] != "wait" && fresh) Engine.Step();
 			output = a.Length == 0 ? "" : Run(a[0], a.Skip(1).ToArray());
 			fresh = Engine.LoadedScene != scene;
 		}

@@ -135,7 +135,7 @@ namespace UnityEngine
 		float started;
 		public bool isPlaying { get { return playing && (loop || clip == null || Time.realtimeSinceStartup - started < clip.length); } }
 		public void Play() { playing = true; started = Time.realtimeSinceStartup; Record(clip, loop ? " (loop)" : ""); }
-		public void Stop() { playing = false; }
+		public void Stop() { if (isPlaying && clip != null) Engine.Log("Audio " + name + ": stop " + clip.name); playing = false; }
 		public void PlayOneShot(AudioClip c, float volumeScale = 1f) { Record(c, " (one shot)"); }
 		void Record(AudioClip c, string how) { Engine.Log("Audio " + name + ": play " + (c == null ? "nothing" : c.name) + how); }
 	}
