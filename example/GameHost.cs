@@ -171,6 +171,8 @@ public class GameHost
 			string text = l != null ? l.text : t != null ? t.text : null;
 			if (!string.IsNullOrEmpty(text)) sb.Append("  ").Append(Path(g, all)).Append(": ").Append(text.Replace("\n", " / ")).Append('\n');
 		}
+		Camera cam = ViewCamera();
+		if (cam != null) sb.Append(FormattableString.Invariant($"camera: ({cam.transform.position.x:0.##}, {cam.transform.position.y:0.##}), size {cam.orthographicSize:0.##}\n"));
 		var taps = all.Where(Tappable).Select(g => Label(g, all)).ToList();
 		if (taps.Count > 0) sb.Append("tap: ").Append(string.Join(", ", taps)).Append('\n');
 		foreach (var grp in all.SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(b => b != null && b.enabled)
