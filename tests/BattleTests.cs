@@ -2,26 +2,11 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Commands;
 
 // Battle jobs (wave and timer levels, building towers, towers fighting, the jeep), driven from the host's start.
 public class BattleTests
 {
-	static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
-
-	static string L(string show, string name)
-	{
-		string line = show.Split('\n').FirstOrDefault(l => l.StartsWith("  " + name + ": "));
-		return line == null ? null : line.Substring(name.Length + 4);
-	}
-
-	static string Do(Play p, params string[] c)
-	{
-		string o = p.Do(c);
-		Assert.DoesNotContain("error:", o);
-		Assert.DoesNotContain("Exception", o);
-		return o;
-	}
-
 	static string S(Play p, params string[] c) { return Do(p, c.Append("show").ToArray()); }
 
 	// World map with the level open, the equipped towers (bought too), any other setup, then the level on Casual;

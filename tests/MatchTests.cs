@@ -2,26 +2,11 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Commands;
 
 // In-match jobs (circle tool, air strike, pause menu, victory, defeat, camera, scenery, aim test), driven from the host's start.
 public class MatchTests
 {
-	static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
-
-	static string L(string show, string name)
-	{
-		string line = show.Split('\n').FirstOrDefault(l => l.StartsWith("  " + name + ": "));
-		return line == null ? null : line.Substring(name.Length + 4);
-	}
-
-	static string Do(Play p, params string[] c)
-	{
-		string o = p.Do(c);
-		Assert.DoesNotContain("error:", o);
-		Assert.DoesNotContain("Exception", o);
-		return o;
-	}
-
 	static string Show(Play p, params string[] c) { return Do(p, c.Concat(new[] { "show" }).ToArray()); }
 
 	static Play Game(int level = 1, string mode = "Casule")

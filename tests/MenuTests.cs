@@ -4,28 +4,11 @@ using System.Linq;
 using Rooster;
 using UnityEngine;
 using Xunit;
+using static Commands;
 
 // Menu jobs, driven from the host's start by the player's typed commands.
 public class MenuTests
 {
-	static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
-
-	// The text `show` gives for a label, or null when it is not on screen.
-	static string L(string show, string name)
-	{
-		string line = show.Split('\n').FirstOrDefault(l => l.StartsWith("  " + name + ": "));
-		return line == null ? null : line.Substring(name.Length + 4);
-	}
-
-	// Runs the player's commands; none may be refused.
-	static string Do(Play p, params string[] c)
-	{
-		string o = p.Do(c);
-		Assert.DoesNotContain("error:", o);
-		Assert.DoesNotContain("Exception", o);
-		return o;
-	}
-
 	// Runs the commands, lets a frame pass (a loaded scene starts), then shows the screen after their log lines.
 	static string S(Play p, params string[] c) { return Do(p, c.Concat(new[] { "wait 0.04", "show" }).ToArray()); }
 

@@ -44,3 +44,24 @@ public class Play : IDisposable
 		File.Delete(prefs);
 	}
 }
+
+// What the tests share: the scene's object, a label's text in `show`, and commands none of which may be refused.
+public static class Commands
+{
+	public static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+	// The text `show` gives for a label, or null when it is not on screen.
+	public static string L(string show, string name)
+	{
+		string line = show.Split('\n').FirstOrDefault(l => l.StartsWith("  " + name + ": "));
+		return line == null ? null : line.Substring(name.Length + 4);
+	}
+
+	public static string Do(Play p, params string[] c)
+	{
+		string o = p.Do(c);
+		Xunit.Assert.DoesNotContain("error:", o);
+		Xunit.Assert.DoesNotContain("Exception", o);
+		return o;
+	}
+}
