@@ -30,6 +30,21 @@ public static class Build
 		return t;
 	}
 
+	public static T At<T>(T c, float x, float y) where T : Component
+	{
+		c.transform.localPosition = new Vector3(x, y, 0);
+		return c;
+	}
+
+	// A fade that starts unseen (the host's show skips what it hides) and plays over 0.3 s.
+	public static TweenAlpha Fade(GameObject go)
+	{
+		var fade = go.AddComponent<TweenAlpha>();
+		fade.from = fade.value = 0f;
+		fade.duration = 0.3f;
+		return fade;
+	}
+
 	public static T Prefab<T>(string name) where T : Component
 	{
 		return Go(name).AddComponent<T>();
@@ -45,9 +60,7 @@ public static class Build
 	static T Popup<T>(string name, Transform parent) where T : Component
 	{
 		var p = Add<T>(name, parent);
-		var fade = p.gameObject.AddComponent<TweenAlpha>();
-		fade.from = fade.value = 0f;
-		fade.duration = 0.3f;
+		Fade(p.gameObject);
 		var slide = p.gameObject.AddComponent<TweenPosition>();
 		slide.from = p.transform.localPosition = new Vector3(0, -640, 0);
 		slide.duration = 0.3f;

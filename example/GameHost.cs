@@ -96,12 +96,16 @@ public class GameHost
 		return f;
 	}
 
-	static IEnumerable<GameObject> Active() { return Engine.SceneObjects.Where(g => g && g.activeInHierarchy && !Hidden(g)).ToList(); }
+	static IEnumerable<GameObject> Active()
+	{
+		Camera cam = Camera.main;
+		return Engine.SceneObjects.Where(g => g.activeInHierarchy && !Hidden(g, cam)).ToList();
+	}
 
 	// A popup faded out by its TweenAlpha, or game text parked far off-screen, is not seen.
-	static bool Hidden(GameObject g)
+	static bool Hidden(GameObject g, Camera cam)
 	{
-		if ((g.GetComponent<tk2dTextMesh>() != null || g.GetComponent<tk2dBaseSprite>() != null || g.GetComponent<tk2dButton>() != null) && Camera.main != null && Vector2.Distance(g.transform.position, Camera.main.transform.position) > 10) return true;
+		if ((g.GetComponent<tk2dTextMesh>() != null || g.GetComponent<tk2dBaseSprite>() != null || g.GetComponent<tk2dButton>() != null) && cam != null && Vector2.Distance(g.transform.position, cam.transform.position) > 10) return true;
 		for (Transform t = g.transform; t != null; t = t.parent)
 		{
 			var fade = t.GetComponent<TweenAlpha>();

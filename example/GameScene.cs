@@ -5,12 +5,6 @@ using UnityEngine;
 // The match scene, set up in code as the engine would load it; the level's map comes from Prefabs by the level file's map_name.
 public static partial class Scenes
 {
-	static T At<T>(T c, float x, float y) where T : Component
-	{
-		c.transform.localPosition = new Vector3(x, y, 0);
-		return c;
-	}
-
 	static tk2dCamera Camera2d(string name, bool main)
 	{
 		var c = Build.Add<tk2dCamera>(name);
@@ -22,7 +16,7 @@ public static partial class Scenes
 
 	static tk2dButton Button(string name, Transform parent, float x, float y)
 	{
-		var b = At(Build.Add<tk2dButton>(name, parent), x, y);
+		var b = Build.At(Build.Add<tk2dButton>(name, parent), x, y);
 		b.gameObject.AddComponent<tk2dSprite>();
 		return b;
 	}
@@ -44,29 +38,29 @@ public static partial class Scenes
 		gm.enemies = Prefabs.Enemies;
 		gm.parentMainGame = Build.Go("MainGame").transform;
 		var hud = Build.Go("HUD").transform;
-		gm.txtCostGame = At(Build.Text("TxtCoin", hud), -4.2f, 2.9f);
-		gm.txtLevel = At(Build.Text("TxtLevel", hud), 0, 2.9f);
-		gm.txtPoint = At(Build.Text("TxtPoint", hud, "0"), 4.2f, 2.9f);
+		gm.txtCostGame = Build.At(Build.Text("TxtCoin", hud), -4.2f, 2.9f);
+		gm.txtLevel = Build.At(Build.Text("TxtLevel", hud), 0, 2.9f);
+		gm.txtPoint = Build.At(Build.Text("TxtPoint", hud, "0"), 4.2f, 2.9f);
 		gm.txtPoint.gameObject.SetActive(false);
 		gm.txtFieldRunner = Build.Text("TxtFieldRunner", hud, "Enemies arrive in");
-		gm.txtFieldRunnerTimer = At(Build.Text("TxtTimerStart", gm.txtFieldRunner.transform, "5"), 0, -0.4f);
+		gm.txtFieldRunnerTimer = Build.At(Build.Text("TxtTimerStart", gm.txtFieldRunner.transform, "5"), 0, -0.4f);
 
 		var wave = Build.Add<ModeWave>("ModeWave", hud);
 		wave.panelNormal = Off(Build.Go("PanelNormal", wave.transform));
-		wave.txtLife = At(Build.Text("TxtLife", wave.panelNormal.transform), -2.5f, 2.9f);
-		wave.txtWave = At(Build.Text("TxtWave", wave.panelNormal.transform), 2.2f, 2.9f);
+		wave.txtLife = Build.At(Build.Text("TxtLife", wave.panelNormal.transform), -2.5f, 2.9f);
+		wave.txtWave = Build.At(Build.Text("TxtWave", wave.panelNormal.transform), 2.2f, 2.9f);
 		Off(wave.txtLife.gameObject);
 		Off(wave.txtWave.gameObject);
 		var timer = Build.Add<ModeTimer>("ModeTimer", hud);
 		timer.panelTimer = Off(Build.Go("PanelTimer", timer.transform));
-		timer.txtTimer = At(Build.Text("TxtTimer", timer.panelTimer.transform), -2.5f, 2.9f);
-		timer.txtNumberKill = At(Build.Text("TxtNumberKill", timer.panelTimer.transform), 2.2f, 2.9f);
+		timer.txtTimer = Build.At(Build.Text("TxtTimer", timer.panelTimer.transform), -2.5f, 2.9f);
+		timer.txtNumberKill = Build.At(Build.Text("TxtNumberKill", timer.panelTimer.transform), 2.2f, 2.9f);
 		Off(timer.txtTimer.gameObject);
 		Off(timer.txtNumberKill.gameObject);
 
 		// Tower bar at the bottom right: shown at local y 0.55, hidden at -1.5.
-		var bar = At(Build.Go("BottomBar").transform, 4.3f, -3.2f);
-		gm.panelTower = At(Build.Go("PanelTower", bar).transform, 0, 0.55f);
+		var bar = Build.At(Build.Go("BottomBar").transform, 4.3f, -3.2f);
+		gm.panelTower = Build.At(Build.Go("PanelTower", bar).transform, 0, 0.55f);
 
 		var ui = Build.Add<UIMainGameManager>("UIMainGame");
 		ui.panelTower = gm.panelTower;
@@ -78,9 +72,7 @@ public static partial class Scenes
 		ui.UIRoot = root.gameObject;
 		var control = Build.Add<SettingControlManager>("SettingControl", root);
 		ui.settingGrid = Off(control.gameObject);
-		control.tweenAlpha = control.gameObject.AddComponent<TweenAlpha>();
-		control.tweenAlpha.from = control.tweenAlpha.value = 0f;
-		control.tweenAlpha.duration = 0.3f;
+		control.tweenAlpha = Build.Fade(control.gameObject);
 		control.tweenPosGrid = Build.Add<TweenPosition>("Grid", control.transform);
 		control.tweenPosGrid.from = control.tweenPosGrid.transform.localPosition = new Vector3(0, -680, 0);
 		control.tweenPosGrid.to = new Vector3(0, -60, 0);
@@ -90,7 +82,7 @@ public static partial class Scenes
 		Build.ConfirmPopup(root);
 		Off(root.gameObject);
 
-		var tool = At(Build.Add<CircleTool>("CircleTool"), 20, 20);
+		var tool = Build.At(Build.Add<CircleTool>("CircleTool"), 20, 20);
 		tool.gameObject.AddComponent<tk2dSprite>();
 		tool.btnUpgrade = Button("BtnUpgrade", tool.transform, 1, 0);
 		tool.txtCoinUpgrade = Build.Text("TxtCoinUpgrade", tool.btnUpgrade.transform);
@@ -98,8 +90,8 @@ public static partial class Scenes
 		tool.txtCoinSell = Build.Text("TxtCoinSell", tool.btnSell.transform);
 		Off(tool.btnUpgrade.gameObject);
 		Off(tool.btnSell.gameObject);
-		tool.left = At(Build.Go("Left", tool.transform).transform, -1, 0);
-		tool.right = At(Build.Go("Right", tool.transform).transform, 1, 0);
+		tool.left = Build.At(Build.Go("Left", tool.transform).transform, -1, 0);
+		tool.right = Build.At(Build.Go("Right", tool.transform).transform, 1, 0);
 
 		var bomb = Button("AtomicBomb", null, -4.2f, -2.7f).gameObject.AddComponent<AtomicBomb>();
 		bomb.atomicBar = Build.Add<tk2dClippedSprite>("AtomicBar", bomb.transform);
@@ -111,16 +103,16 @@ public static partial class Scenes
 		bomb.atomicAreas = new List<tk2dSpriteAnimator>();
 		for (int i = 0; i < 3; i++)
 		{
-			var area = At(Build.Add<tk2dSprite>("AtomicArea", null), -3 + 3 * i, 0).gameObject.AddComponent<tk2dSpriteAnimator>();
+			var area = Build.At(Build.Add<tk2dSprite>("AtomicArea", null), -3 + 3 * i, 0).gameObject.AddComponent<tk2dSpriteAnimator>();
 			area.AddClip("atomic_explosion", 8);
 			bomb.atomicAreas.Add(area);
 			Off(area.gameObject);
 		}
 
-		var hand = At(Build.Add<HandTutorial>("HandTutorial"), 20, 20);
+		var hand = Build.At(Build.Add<HandTutorial>("HandTutorial"), 20, 20);
 		hand.gameObject.AddComponent<tk2dSprite>();
 		hand.handPanelText = Build.Text("HandPanelText", null, "Drag a tower onto a slot").transform;
-		At(Build.Add<ArrowManager>("Arrow"), 0, 10).gameObject.AddComponent<tk2dSprite>();
+		Build.At(Build.Add<ArrowManager>("Arrow"), 0, 10).gameObject.AddComponent<tk2dSprite>();
 		Build.Add<TowerSound>("TowerSound");
 	}
 }
