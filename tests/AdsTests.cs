@@ -1,21 +1,13 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Rooster;
 using UnityEngine;
 using Xunit;
+using static Commands;
 
 public class AdsTests
 {
-	// Frames pass (each a little real time) until the ads host's answers have come in.
-	static void Until(Play p, Func<bool> ok)
-	{
-		for (var sw = Stopwatch.StartNew(); !ok() && sw.ElapsedMilliseconds < 5000; p.Do("wait 0.02")) Thread.Sleep(5);
-		Assert.True(ok());
-	}
-
 	static bool Asked(Play p, string request) { return p.Host.Ads.Requests.Contains(request); }
 
 	static bool Logged(Play p, string line) { return p.Host.Log.Contains(line); }

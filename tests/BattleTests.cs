@@ -7,8 +7,6 @@ using static Commands;
 // Battle jobs (wave and timer levels, building towers, towers fighting, the jeep), driven from the host's start.
 public class BattleTests
 {
-	static string S(Play p, params string[] c) { return Do(p, c.Append("show").ToArray()); }
-
 	// World map with the level open, the equipped towers (bought too), any other setup, then the level on Casual;
 	// the level's data may be changed before the match starts.
 	static Play Game(int level = 1, string towers = null, Action setup = null, Action<LevelData> data = null)
@@ -29,24 +27,15 @@ public class BattleTests
 	// Drags a tower button so the tower lands at (x, y): it follows the pointer 0.4 higher.
 	static string Put(string tower, float x, float y) { return FormattableString.Invariant($"drag Item{tower}(Clone) {x} {y - 0.4f}"); }
 
-	static void Until(Play p, Func<bool> done, float max = 25)
-	{
-		for (float t = 0; !done(); t += 0.02f)
-		{
-			Assert.True(t < max, "timed out");
-			Do(p, "wait 0.02");
-		}
-	}
-
 	static float Z(Transform t) { return Mathf.Round(t.eulerAngles.z); }
 
 	[Fact]
 	public void WaveLevelCountdownWavesArrowLivesVictory()
 	{
 		using var p = Game(setup: () => PlayerPrefs.SetInt("setting_vibrate", 1));
-		var count = Enumerable.Range(0, 4).Select(i => L(S(p, i == 0 ? "wait 1.48" : "wait 1"), "TxtTimerStart"));
+		var count = Enumerable.Range(0, 4).Select(i => L(Show(p, i == 0 ? "wait 1.48" : "wait 1"), "TxtTimerStart"));
 		Assert.Equal(new[] { "4", "3", "2", "1" }, count);
-		string show = S(p, "wait 1");
+		string show = Show(p, "wait 1");
 		Assert.Null(L(show, "TxtFieldRunner"));
 		Assert.Equal("0", Find<GameManager>().txtFieldRunnerTimer.text);
 		Assert.Equal(("Wave : 1 / 2", "10", "0"), (L(show, "TxtWave"), L(show, "TxtLife"), L(show, "TxtPoint")));
@@ -69,10 +58,10 @@ public class BattleTests
 		string log = Do(p, "wait 7");
 		Assert.Equal("9", Find<ModeWave>().txtLife.text);
 		Assert.Single(log.Split('\n'), "Vibrate");
-		show = S(p, "wait 10");
+		show = Show(p, "wait 10");
 		Assert.Equal("FINAL WAVE", L(show, "TxtWave"));
 		Assert.Null(Find<PopupVictory>());
-		show = S(p, "wait 20");
+		show = Show(p, "wait 20");
 		Assert.Equal(("3", "Score : 0"), (L(show, "TxtLife"), L(show, "TxtScore")));
 		Assert.NotNull(Find<PopupVictory>());
 	}
@@ -89,7 +78,7 @@ public class BattleTests
 		Do(p, "wait 0.9");
 		Assert.Null(Find<PopupLose>());
 		Assert.Equal(at, walker.position);
-		Assert.Equal("Score : 0", L(S(p, "wait 0.2"), "TxtScore"));
+		Assert.Equal("Score : 0", L(Show(p, "wait 0.2"), "TxtScore"));
 		Assert.NotNull(Find<PopupLose>());
 	}
 
@@ -111,13 +100,13 @@ public class BattleTests
 	public void TimerLevelClockAndKillsShortOfTargetLose()
 	{
 		using var p = Game(2);
-		string show = S(p, "wait 5.5");
+		string show = Show(p, "wait 5.5");
 		Assert.Equal(("Kill 0 / 5", "00:50", null), (L(show, "TxtNumberKill"), L(show, "TxtTimer"), L(show, "TxtLife")));
 		// The tutorial hand belongs to level 1 only.
 		Assert.Null(L(show, "HandPanelText"));
 		Assert.Null(Find<HandTutorial>());
-		Assert.Equal("00:40", L(S(p, "wait 10"), "TxtTimer"));
-		Assert.Equal("00:00", L(S(p, "wait 40"), "TxtTimer"));
+		Assert.Equal("00:40", L(Show(p, "wait 10"), "TxtTimer"));
+		Assert.Equal("00:00", L(Show(p, "wait 40"), "TxtTimer"));
 		Assert.Null(Find<PopupLose>());
 		Do(p, "wait 1");
 		Assert.NotNull(Find<PopupLose>());
@@ -146,10 +135,10 @@ public class BattleTests
 		Func<string[]> sprites = () => items.Select(i => i.GetComponent<tk2dSprite>().CurrentSprite.name).ToArray();
 		Assert.Equal(new[] { 0f, -1.15f, -2.3f }, items.Select(i => (float)Math.Round(i.transform.localPosition.x, 2)));
 		Assert.Equal(bar, sprites());
-		Assert.Equal("250$", L(S(p), "ItemTowerTesla(Clone)/TxtCost"));
+		Assert.Equal("250$", L(Show(p), "ItemTowerTesla(Clone)/TxtCost"));
 		var hand = Find<HandTutorial>().transform;
 		Assert.NotEqual(Vector3.one * 20, hand.position);
-		string show = S(p, Put("TowerMachine", -3.5f, -0.7f));
+		string show = Show(p, Put("TowerMachine", -3.5f, -0.7f));
 		Assert.Equal("150", L(show, "TxtCoin"));
 		var tower = Find<TowerMachine>();
 		Assert.True(tower.IsPut);
@@ -206,10 +195,10 @@ public class BattleTests
 		Do(p, "wait 0.1");
 		Assert.Equal(20f, enemy.HPPool);
 		Until(p, () => !enemy.gameObject.activeSelf);
-		string show = S(p);
+		string show = Show(p);
 		Assert.Equal(("160", "10", "10$"), (L(show, "TxtCoin"), L(show, "TxtPoint"), L(show, "HudText(Clone)")));
 		Assert.NotNull(Find<Explosion>());
-		Assert.Equal("160", L(S(p, "wait 0.5"), "TxtCoin"));
+		Assert.Equal("160", L(Show(p, "wait 0.5"), "TxtCoin"));
 	}
 
 	[Fact]

@@ -7,8 +7,6 @@ using static Commands;
 // In-match jobs (circle tool, air strike, pause menu, victory, defeat, camera, scenery, aim test), driven from the host's start.
 public class MatchTests
 {
-	static string Show(Play p, params string[] c) { return Do(p, c.Concat(new[] { "show" }).ToArray()); }
-
 	static Play Game(int level = 1, string mode = "Casule")
 	{
 		var p = new Play();

@@ -64,4 +64,16 @@ public static class Commands
 		Xunit.Assert.DoesNotContain("Exception", o);
 		return o;
 	}
+
+	public static string Show(Play p, params string[] c) { return Do(p, c.Append("show").ToArray()); }
+
+	// Frames pass until done, up to max seconds of game time.
+	public static void Until(Play p, Func<bool> done, float max = 25)
+	{
+		for (float t = 0; !done(); t += 0.02f)
+		{
+			Xunit.Assert.True(t < max, "timed out");
+			Do(p, "wait 0.02");
+		}
+	}
 }
