@@ -23,6 +23,13 @@ public static class Build
 		return l;
 	}
 
+	public static UISprite Sprite(string name, Transform parent, string sprite)
+	{
+		var s = Add<UISprite>(name, parent);
+		s.spriteName = sprite;
+		return s;
+	}
+
 	public static tk2dTextMesh Text(string name, Transform parent, string text = "")
 	{
 		var t = Add<tk2dTextMesh>(name, parent);

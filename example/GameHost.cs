@@ -16,7 +16,7 @@ public class GameHost
 	readonly string prefsPath;
 	readonly StringBuilder logs = new StringBuilder();
 	Vector2[] lastTouch = new Vector2[0];
-	bool fresh;
+	float loadedAt;
 	const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 	static readonly string[] Lifecycle = { "OnEnable", "OnDisable", "OnDestroy", "OnClick", "OnMouseDown", "OnMouseUp", "OnMouseDrag", "OnApplicationQuit", "OnApplicationPause" };
 
@@ -31,7 +31,7 @@ public class GameHost
 		CrossAdsManager.configHost = Ads.Url;
 		HTTPClientMain.address = Ads.Url;
 		Prefabs.Create();
-		Engine.SceneLoader = Scenes.Load;
+		Engine.SceneLoader = s => { loadedAt = Time.realtimeSinceStartup; Scenes.Load(s); };
 		Application.LoadLevel("LoadingScene");
 		Engine.Step();
 	}
@@ -46,13 +46,11 @@ public class GameHost
 	{
 		string[] a = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		string output;
-		string scene = Engine.LoadedScene;
 		try
 		{
-			// A scene just loaded gets its first frame (Start) before the player acts on it.
-			if (a.Length > 0 && a[0] != "wait" && fresh) Engine.Step();
+			// A scene just loaded runs a quarter of a second of its own (real) time before the player acts on it, as no person taps sooner.
+			if (a.Length > 0 && a[0] != "wait") Steps(loadedAt + 0.25f - Time.realtimeSinceStartup);
 			output = a.Length == 0 ? "" : Run(a[0], a.Skip(1).ToArray());
-			fresh = Engine.LoadedScene != scene;
 		}
 		catch (Exception e)
 		{
@@ -81,10 +79,15 @@ public class GameHost
 				Engine.Step();
 				return "";
 			case "wait":
-				for (float t = F(a[0]); t > 1e-4f; t -= Engine.FrameTime) Engine.Step();
+				Steps(F(a[0]));
 				return "";
 		}
 		return Help;
+	}
+
+	static void Steps(float seconds)
+	{
+		for (float t = seconds; t > 1e-4f; t -= Engine.FrameTime) Engine.Step();
 	}
 
 	const string Help = "commands: show | press Type.Method [NAME] | tap NAME | drag NAME X Y | touch X Y [X2 Y2] | key escape | wait SECONDS | quit";
@@ -174,6 +177,8 @@ public class GameHost
 			var t = g.GetComponent<tk2dTextMesh>();
 			string text = l != null ? l.text : t != null ? t.text : null;
 			if (!string.IsNullOrEmpty(text)) sb.Append("  ").Append(Path(g, all)).Append(": ").Append(text.Replace("\n", " / ")).Append('\n');
+			var sprite = g.GetComponent<UISprite>();
+			if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append("  ").Append(Path(g, all)).Append(" [").Append(sprite.spriteName).Append("]\n");
 		}
 		Camera cam = ViewCamera();
 		if (cam != null) sb.Append(FormattableString.Invariant($"camera: ({cam.transform.position.x:0.##}, {cam.transform.position.y:0.##}), size {cam.orthographicSize:0.##}\n"));

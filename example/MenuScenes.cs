@@ -49,7 +49,7 @@ public static partial class Scenes
 			var item = Build.Add<UISprite>("Level" + i, map.gridMap.transform);
 			Build.Label("TxtNumberLevel", item.transform);
 			var star = Build.Add<UIGrid>("star", item.transform);
-			for (int s = 1; s <= 3; s++) Build.Add<UISprite>("Star" + s, star.transform);
+			for (int s = 1; s <= 3; s++) Build.Sprite("Star" + s, star.transform, "star");
 			map.levelItems.Add(item.gameObject.AddComponent<UILevelItem>());
 			item.gameObject.SetActive(false);
 		}
@@ -117,7 +117,7 @@ public static partial class Scenes
 		row.icon = Build.Add<UISprite>("Icon", row.transform);
 		row.buttonBuy = Build.Go("BtnBuy", row.transform);
 		row.khungicon = Build.Add<UISprite>("Frame", row.transform);
-		row.lightSelect = Build.Add<UISprite>("LightSelect", row.transform);
+		row.lightSelect = Build.Sprite("LightSelect", row.transform, "light_select");
 		row.lightSelect.gameObject.SetActive(false);
 		sel.towerPrefap = Build.Done(row);
 
@@ -132,7 +132,7 @@ public static partial class Scenes
 		panel.lbDescription = Build.Label("LbDescription", panel.transform);
 		panel.lbCost = Build.Label("LbCost", panel.transform);
 		panel.stars = new GameObject[3];
-		for (int i = 0; i < 3; i++) panel.stars[i] = Build.Go("Star" + (i + 1), panel.transform);
+		for (int i = 0; i < 3; i++) panel.stars[i] = Build.Sprite("Star" + (i + 1), panel.transform, "star").gameObject;
 		Build.ConfirmPopup(ui);
 	}
 
@@ -162,7 +162,7 @@ public static partial class Scenes
 		var row = Build.Prefab<AchievementItem>("AchievementItem");
 		row.txtDescription = Build.Label("TxtDescription", row.transform);
 		row.buttonGetReward = Build.Go("BtnReward", row.transform);
-		row.iconTick = Build.Add<UISprite>("Tick", row.transform);
+		row.iconTick = Build.Sprite("Tick", row.transform, "tick");
 		row.txtReward = Build.Label("TxtReward", row.transform);
 		row.txtCoinReward = Build.Label("TxtCoinReward", row.transform);
 		manager.itemPref = Build.Done(row);

@@ -33,7 +33,7 @@ public class MenuTests
 			if (t != seen.Last()) seen.Add(t);
 		}
 		Assert.Equal(new[] { "Loading", "Loading.", "Loading..", "Loading...", "Loading" }, seen.Take(5));
-		Assert.Contains("scene: LoadingScene\n", Do(p, "wait 1.1", "show"));
+		Assert.Contains("scene: LoadingScene\n", Do(p, "wait 0.8", "show"));
 		Assert.Contains("scene: WorldScene\n", Do(p, "wait 0.4", "show"));
 	}
 
@@ -212,6 +212,22 @@ public class MenuTests
 		Assert.Contains("scene: WorldScene\n", S(p, "press MenuManager.OnClickButtonBackToWorld", "wait 0.2"));
 		Assert.Contains("scene: WorldScene\n", S(p, "tap Level1", "press PanelGameMode.OnClickCasule", "key escape", "wait 0.2"));
 		Assert.Contains("scene: GameScene\n", S(p, "tap Level1", "press PanelGameMode.OnClickCasule", "press MenuManager.OnClickPlayGame"));
+	}
+
+	// Commands typed as soon as the map appears act after its first quarter second, so its badge stays with it.
+	[Fact]
+	public void LeavingTheMapAtOnceKeepsTheNextScenesWhole()
+	{
+		using var p = new Play();
+		PlayerPrefs.SetInt("achie_buy_towers", 3);
+		PlayerPrefs.SetInt("achie_objects", 100);
+		Up(p);
+		string s = Show(p, "press MenuManager.OnClickButtonBackToWorld", "tap Level1", "press PanelGameMode.OnClickCasule", "press MenuManager.OnClickPlayGame");
+		Assert.Contains("scene: GameScene\n", s);
+		Assert.DoesNotContain("UIMapManager", s);
+		Assert.Null(Find<UIMapManager>());
+		s = Show(p, "key escape", "wait 0.4", "press SettingControlManager.OnClickExit", "wait 0.4", "press PopupConfirm.OnClickYes");
+		Assert.Equal(("WorldScene", "2"), (Engine.LoadedScene, L(s, "TxtNotification")));
 	}
 
 	[Fact]
