@@ -134,12 +134,15 @@ public class CrossAdsManager : MonoBehaviour
         {
             adsItem = crossAdsConfig.adsList[adsIndex];
 
+            int index = adsIndex;
             if (cachedTextures[adsIndex] == null)
             {
                 StartCoroutine(BPNetworkUtils.DownloadImage(adsIcon, adsItem.floatAdsImageUrl, (tex) => {
-                    cachedTextures[adsIndex] = tex;
+                    // The slot and the next index come from the item asked for, though the timer may
+                    // have asked again meanwhile.
+                    cachedTextures[index] = tex;
 
-                    adsIndex++;
+                    adsIndex = index + 1;
                     if (adsIndex >= crossAdsConfig.adsList.Length)
                     {
                         adsIndex = 0;

@@ -212,7 +212,8 @@ public class Enemy : MonoBehaviour {
 	public void UpdateHPDirect (float damage) {
 		HPPool -= damage;
 		ShowHP();
-		if(HPPool <= 0) {
+		if(HPPool <= 0 && !IsDie) {
+			IsDie = true;
 			EnemyDieHP();
 		}
 	}
@@ -405,7 +406,7 @@ public class Enemy : MonoBehaviour {
 			childEnemies[i].OnActive();
 			// The ratio matches the rider's pace to the carrier's, since both values are tween
 			// durations.
-			childEnemies[i].ResetSpeed(speedPool/childEnemies[i].speed);
+			childEnemies[i].ResetSpeed(childEnemies[i].speed/speedPool);
 		}
 		childEnemies.Clear();
 	}

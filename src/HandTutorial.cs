@@ -25,6 +25,7 @@ public class HandTutorial : SingletonGame<HandTutorial> {
 
 	public void Kill() {
 		seq.Kill(false);
+		handPanelText.DOKill(false);
 		Destroy(handPanelText.gameObject);
 		Destroy(gameObject);
 	}

@@ -100,6 +100,7 @@ public class PanelUpgrade : MonoBehaviour
         if (towerPref.number_upgrade == 3)
         {
             lbDescription.text = "Max Upgrade Tower";
+            lbCost.text = "";
             ShowStar();
             return;
         }

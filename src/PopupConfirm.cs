@@ -47,13 +47,9 @@ public class PopupConfirm : MonoBehaviour {
 		txtTitle.text = title;
 		tweenAlpha.PlayForward ();
 		tweenPosition.PlayForward ();
-		// A null callback leaves the one stored by an earlier Show in place.
-		if (OnActionYes != null) {
-			this.OnActionYes = OnActionYes;
-		}
-		if (OnActionNo != null) {
-			this.OnActionNo = OnActionNo;
-		}
+		// Each Show replaces both callbacks, so a null one does nothing rather than run an earlier one.
+		this.OnActionYes = OnActionYes;
+		this.OnActionNo = OnActionNo;
 	}
 
 	public void OnClickYes ()

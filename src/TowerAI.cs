@@ -78,6 +78,7 @@ public  abstract class TowerAI : Tower
             if (list.Count == 0)
             {
                 target = null;
+                IsFire = false;
                 if (towerFeature == TowerFeature.MultiTarget)
                 {
                     StopCoroutine(START_FIRE_IMPACT);

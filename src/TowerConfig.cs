@@ -53,9 +53,9 @@ public class TowerConfig : MonoBehaviour {
             towerData
                 = GameSharedPref.GetTowerData();
             List<TowerAI> listTowerAI = new List<TowerAI>();
-            // Only when saved data has fewer towers than the config are the missing ones appended;
+            // Only when a configured tower has no saved entry are the missing ones appended;
             // towers removed from the config stay saved.
-            if (towerData.tower_power.Length < towerList.Count) {
+            if (towerList.Any(d => GetTowerPref(d.towerAnim) == null)) {
                 foreach (var item in towerList) {
                     // The inner loop only guards against empty saved data: with no saved entries,
                     // nothing is found missing.

@@ -119,15 +119,15 @@ public class TowerItem : MonoBehaviour
 
     void OnMouseUp()
     {
-        // Money is checked again because it may have changed during the drag.
-        if (!IsEnoughCost() || towerTransform == null)
+        if (towerTransform == null)
         {
             return;
         }
         SettingManager.Instance.HideGrid();
 
-        // Places only on a snapped, free slot. Anything else despawns the tower.
-        if (merge == true && mapPosition.isPut==false)
+        // Places only on a snapped, free slot while the money, which may have changed during the
+        // drag, still covers the cost. Anything else despawns the tower.
+        if (merge == true && mapPosition.isPut==false && IsEnoughCost())
         {
             mapPosition.isPut = true;
 

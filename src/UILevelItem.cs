@@ -24,7 +24,7 @@ public class UILevelItem : MonoBehaviour {
     /// still hit the first copies.
     /// </summary>
     void OnEnable() {
-        star = transform.FindChild("star").transform;
+        star = transform.FindChild("star");
         if (star != null) {
             gridStar = star.GetComponent<UIGrid>();
             foreach (Transform item in star) {

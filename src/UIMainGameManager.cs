@@ -58,6 +58,7 @@ public class UIMainGameManager : MonoBehaviour {
 			// If the pause button was on, closing the UI keeps the game frozen.
 			if (IsPause) {
 				Time.timeScale = 0.0f;
+				HideRootNotTween ();
 			} else {
 				Time.timeScale = this.timeScale;
 				// The 0.4 s delay is in scaled time, so at 2x speed it lasts 0.2 s real time.

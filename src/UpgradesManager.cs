@@ -50,8 +50,9 @@ public class UpgradesManager : MonoBehaviour
         {
             TowerAI towerAI = listTowers2[i];
             GameObject prefap = NGUITools.AddChild(gridTower.gameObject, towerPrefap.gameObject);
-            // The child is named after its cost, so the UIGrid's name sort keeps the cost order.
-            prefap.name = towerAI.buyCost.ToString();
+            // The child is named after its cost, zero-padded so the UIGrid's name sort keeps the cost
+            // order.
+            prefap.name = towerAI.buyCost.ToString("00000");
 
             TowerIcon towerIcon = prefap.GetComponent<TowerIcon>();
             towerIcon.towerAI = towerAI;

@@ -290,6 +290,8 @@ public class BattleTests
 		Until(p, () => !jeep.gameObject.activeSelf);
 		Assert.All(riders, r => Assert.Equal(40f, r.HPPool));
 		Assert.All(riders, r => Assert.True(r.GetComponent<Renderer>().enabled && r.GetComponent<Collider>().enabled));
+		// They go on at the jeep's pace: a rider's 15 s path takes the jeep's 14 s.
+		Assert.All(riders, r => Assert.Equal(15f / 14f, r.tween.timeScale, 3));
 		// Seen at once, they are gassed as they walk on.
 		Vector3 at = riders[0].transform.position;
 		Do(p, "wait 0.2");

@@ -137,6 +137,10 @@ public class MatchTests
 		Assert.DoesNotContain("SettingControlManager", s);
 		Assert.False(ui.UIRoot.activeSelf || GameContext.Instance.isPauseGame);
 		Assert.Equal(2f, Time.timeScale);
+		// Over the pause button the menu closes too, and the match stays frozen until it is pressed again.
+		Do(p, "tap BtnPause", "tap BtnSettings", "wait 0.4", "press SettingControlManager.OnClickResume", "wait 0.5");
+		Assert.Equal((false, 0f), (ui.UIRoot.activeSelf, Time.timeScale));
+		Do(p, "tap BtnPause");
 		// The back key opens it too; options shows the settings popup over it.
 		s = Show(p, "key escape", "wait 0.4", "press SettingControlManager.OnClickOptions", "wait 0.4");
 		Assert.Contains("press PopupSettings:", s);

@@ -64,7 +64,10 @@ public class MenuTests
 		PlayerPrefs.SetInt("achie_objects", 100);
 		PlayerPrefs.SetInt("achie_get_defeat", 5);
 		PlayerPrefs.SetInt("achie_passed_get_defeat_1", 1);
+		// Towers saved by an older config: one since dropped, and as many entries as now, the Ice Tower missing.
+		GameSharedPref.SaveTower(LevelLoader.ExportDataString(new TowerData { tower_power = Prefabs.Towers.Select(t => new TowerPref { name = t.towerAnim == "TowerIce" ? "TowerOld" : t.towerAnim }).ToArray() }));
 		string show = p.ToWorld() + S(p);
+		Assert.Equal((120f, 0), (Saved("TowerIce").cost, Saved("TowerOld").number_upgrade));
 		Assert.Equal("2", L(show, "TxtNotification"));
 		Assert.Contains("tap: Level1, Level2, Level3, MapBound", show);
 		var items = Find<UIMapManager>().levelItems;
@@ -179,7 +182,7 @@ public class MenuTests
 		string show = S(p, "tap Level1", "press PanelGameMode.OnClickCasule");
 		Assert.Equal("Machine Gun", L(show, "LbTowerName"));
 		Assert.Equal("300 Coin", L(show, "LbCost"));
-		Assert.Contains("tap: 0, 400", show.Replace("TowerMachine, Slot2, Slot3, Slot4, Slot5, ", ""));
+		Assert.Contains("tap: 00000, 00400", show.Replace("TowerMachine, Slot2, Slot3, Slot4, Slot5, ", ""));
 		show = S(p, "press PanelUpgrade.OnClickUpgrade");
 		Assert.Equal("1700$", L(show, "TxtMoney"));
 		Assert.Equal("600 Coin", L(show, "LbCost"));
@@ -194,7 +197,7 @@ public class MenuTests
 		Do(p, "press PanelUpgrade.OnClickUpgrade");
 		Assert.Equal((3, 5000), (Saved("TowerMachine").number_upgrade, GameSharedPref.GetCoin()));
 		// Another tower's panel; too few coins changes nothing.
-		show = S(p, "tap 400");
+		show = S(p, "tap 00400");
 		Assert.Equal(("Ice Tower", "Attack +10%, effect time +10%"), (L(show, "LbTowerName"), L(show, "LbDescription")));
 		Assert.All(stars, s => Assert.False(s.activeSelf));
 		PlayerPrefs.SetInt("coin", 299);
