@@ -48,22 +48,22 @@ public class PinchToZoom : MonoBehaviour
 		{
 			if (instance == null)
 			{
-				instance = UnityEngine.Object.FindObjectOfType<PinchToZoom>();
+				instance = FindObjectOfType<PinchToZoom>();
 			}
-			return PinchToZoom.instance;
+			return instance;
 		}
 	}
 
 	private void Awake()
 	{
-		camTransform = base.transform;
+		camTransform = transform;
 	}
 
 	private void Start()
 	{
 		cmr = GameManager.Instance.cameraGame;
 		cmrUI = GameManager.Instance.cameraUI;
-		ratio = (float)Screen.width / (float)Screen.height;
+		ratio = (float)Screen.width / Screen.height;
 		camWidthMax = ratio * camHeightMax;
 	}
 
@@ -82,22 +82,22 @@ public class PinchToZoom : MonoBehaviour
 				if (!drag)
 				{
 					initialTouchPosition = touch.position;
-					initialCameraPosition = base.transform.position;
+					initialCameraPosition = transform.position;
 					drag = true;
 				}
 				else
 				{
-					Vector2 vector = cmr.GetComponent<Camera>().ScreenToWorldPoint(touch.position) - cmr.GetComponent<Camera>().ScreenToWorldPoint(initialTouchPosition);
+					Vector2 delta = cmr.GetComponent<Camera>().ScreenToWorldPoint(touch.position) - cmr.GetComponent<Camera>().ScreenToWorldPoint(initialTouchPosition);
 					Vector3 position = initialCameraPosition;
-					position.x -= vector.x;
-					position.y -= vector.y;
+					position.x -= delta.x;
+					position.y -= delta.y;
 					position.z = -10f;
 					if (cmr.CameraSettings.orthographicSize >= maxZoom && cmr.CameraSettings.orthographicSize < camHeightMax)
 					{
-						base.transform.position = position;
-						float x = cmr.CameraSettings.orthographicSize / camHeightMax;
-						panPos.x = camTransform.position.x / x;
-						panPos.y = camTransform.position.y / x;
+						transform.position = position;
+						float zoomRatio = cmr.CameraSettings.orthographicSize / camHeightMax;
+						panPos.x = camTransform.position.x / zoomRatio;
+						panPos.y = camTransform.position.y / zoomRatio;
 						panPos.z = -10f;
 						cmrUI.transform.position = panPos;
 					}
@@ -115,39 +115,39 @@ public class PinchToZoom : MonoBehaviour
 		if (Input.touchCount == 2)
 		{
 			drag = false;
-			Touch touch2 = Input.GetTouch(0);
-			Touch touch3 = Input.GetTouch(1);
+			Touch touch0 = Input.GetTouch(0);
+			Touch touch1 = Input.GetTouch(1);
 			if (!zoom)
 			{
-				initialTouch0Position = touch2.position;
-				initialTouch1Position = touch3.position;
-				initialCameraPosition = base.transform.position;
+				initialTouch0Position = touch0.position;
+				initialTouch1Position = touch1.position;
+				initialCameraPosition = transform.position;
 				initialOrthographicSize = cmr.CameraSettings.orthographicSize;
-				initialMidPointScreen = (touch2.position + touch3.position) / 2f;
+				initialMidPointScreen = (touch0.position + touch1.position) / 2f;
 				zoom = true;
 			}
 			else
 			{
-				base.transform.position = initialCameraPosition;
+				transform.position = initialCameraPosition;
 				cmr.CameraSettings.orthographicSize = initialOrthographicSize;
-				float num = PinchToZoom.GetScaleFactor(touch2.position, touch3.position, initialTouch0Position, initialTouch1Position);
-				Vector2 vector2 = (touch2.position + touch3.position) / 2f;
-				Vector3 vector3 = cmr.GetComponent<Camera>().ScreenToWorldPoint(initialMidPointScreen);
+				float scaleFactor = GetScaleFactor(touch0.position, touch1.position, initialTouch0Position, initialTouch1Position);
+				Vector2 midPointScreen = (touch0.position + touch1.position) / 2f;
+				Vector3 midPointBefore = cmr.GetComponent<Camera>().ScreenToWorldPoint(initialMidPointScreen);
 				if (cmr.CameraSettings.orthographicSize <= camHeightMax && cmr.GetComponent<Camera>().orthographicSize >= maxZoom)
 				{
-					cmr.CameraSettings.orthographicSize = initialOrthographicSize / num;
+					cmr.CameraSettings.orthographicSize = initialOrthographicSize / scaleFactor;
 				}
-				Vector3 vector4 = cmr.GetComponent<Camera>().ScreenToWorldPoint(initialMidPointScreen);
-				Vector2 vector5 = vector3 - vector4;
-				Vector2 vector6 = cmr.GetComponent<Camera>().ScreenToWorldPoint(vector2) - cmr.GetComponent<Camera>().ScreenToWorldPoint(initialMidPointScreen);
-				Vector3 position2 = initialCameraPosition;
-				position2.x -= vector6.x - vector5.x;
-				position2.y -= vector6.y - vector5.y;
-				position2.z = -10f;
+				Vector3 midPointAfter = cmr.GetComponent<Camera>().ScreenToWorldPoint(initialMidPointScreen);
+				Vector2 zoomShift = midPointBefore - midPointAfter;
+				Vector2 midPointMove = cmr.GetComponent<Camera>().ScreenToWorldPoint(midPointScreen) - cmr.GetComponent<Camera>().ScreenToWorldPoint(initialMidPointScreen);
+				Vector3 position = initialCameraPosition;
+				position.x -= midPointMove.x - zoomShift.x;
+				position.y -= midPointMove.y - zoomShift.y;
+				position.z = -10f;
 				if (cmr.CameraSettings.orthographicSize < camHeightMax && cmr.CameraSettings.orthographicSize >= maxZoom)
 				{
-					camTransform.position = position2;
-					cmrUI.transform.position = position2;
+					camTransform.position = position;
+					cmrUI.transform.position = position;
 				}
 			}
 		}
@@ -168,8 +168,8 @@ public class PinchToZoom : MonoBehaviour
 		if (cmr.CameraSettings.orthographicSize >= maxZoom && cmr.CameraSettings.orthographicSize <= camHeightMax)
 		{
 			camHorzExtent = ratio * cmr.CameraSettings.orthographicSize;
-			clampPos.x = Mathf.Clamp(camTransform.position.x, 0f - camWidthMax + camHorzExtent, camWidthMax - camHorzExtent);
-			clampPos.y = Mathf.Clamp(camTransform.position.y, 0f - camHeightMax + cmr.CameraSettings.orthographicSize, camHeightMax - cmr.CameraSettings.orthographicSize);
+			clampPos.x = Mathf.Clamp(camTransform.position.x, -camWidthMax + camHorzExtent, camWidthMax - camHorzExtent);
+			clampPos.y = Mathf.Clamp(camTransform.position.y, -camHeightMax + cmr.CameraSettings.orthographicSize, camHeightMax - cmr.CameraSettings.orthographicSize);
 			clampPos.z = -10f;
 			camTransform.position = clampPos;
 		}
@@ -182,13 +182,13 @@ public class PinchToZoom : MonoBehaviour
 
 	public static float GetScaleFactor(Vector2 position1, Vector2 position2, Vector2 oldPosition1, Vector2 oldPosition2)
 	{
-		float num = Vector2.Distance(position1, position2);
-		float num2 = Vector2.Distance(oldPosition1, oldPosition2);
-		if (num2 == 0f || num == 0f)
+		float distance = Vector2.Distance(position1, position2);
+		float oldDistance = Vector2.Distance(oldPosition1, oldPosition2);
+		if (oldDistance == 0f || distance == 0f)
 		{
 			return 1f;
 		}
-		return num / num2;
+		return distance / oldDistance;
 	}
 
 	public bool IsPinchToZoom()

@@ -16,7 +16,7 @@ public class Rotate : MonoBehaviour
 
 	private void Start()
 	{
-		trans = base.transform;
+		trans = transform;
 		rotation = trans.localRotation.eulerAngles;
 	}
 
