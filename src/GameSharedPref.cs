@@ -28,20 +28,20 @@ public class GameSharedPref
 
 	public static void SetTowerSelection(string tower)
 	{
-		string text = PlayerPrefs.GetString("tower_selection");
-		if (string.IsNullOrEmpty(text))
+		string towers = PlayerPrefs.GetString("tower_selection");
+		if (string.IsNullOrEmpty(towers))
 		{
-			text += tower;
-			PlayerPrefs.SetString("tower_selection", text);
+			towers += tower;
+			PlayerPrefs.SetString("tower_selection", towers);
 			return;
 		}
 		else
 		{
-			List<string> list = text.Split(';').ToList<string>();
+			List<string> list = towers.Split(';').ToList();
 			if (!list.Contains(tower))
 			{
-				text = text + ";" + tower;
-				PlayerPrefs.SetString("tower_selection", text);
+				towers = towers + ";" + tower;
+				PlayerPrefs.SetString("tower_selection", towers);
 			}
 		}
 		D.Log(PlayerPrefs.GetString("tower_selection"));
@@ -49,30 +49,30 @@ public class GameSharedPref
 
 	public static void RemoveTowerSelection(string tower)
 	{
-		string text = PlayerPrefs.GetString("tower_selection");
-		if (string.IsNullOrEmpty(text))
+		string towers = PlayerPrefs.GetString("tower_selection");
+		if (string.IsNullOrEmpty(towers))
 		{
 			return;
 		}
-		List<string> list = text.Split(';').ToList<string>();
+		List<string> list = towers.Split(';').ToList();
 		list.Remove(tower);
 		PlayerPrefs.SetString("tower_selection", string.Join(";", list.ToArray()));
 	}
 
 	public static List<string> GetTowerSelectionList()
 	{
-		return PlayerPrefs.GetString("tower_selection").Split(';').ToList<string>();
+		return PlayerPrefs.GetString("tower_selection").Split(';').ToList();
 	}
 
 	public static void SetCoin(int coin)
 	{
-		int num = PlayerPrefs.GetInt("coin");
-		num += coin;
-		if (num <= 0)
+		int total = PlayerPrefs.GetInt("coin");
+		total += coin;
+		if (total <= 0)
 		{
-			num = 0;
+			total = 0;
 		}
-		PlayerPrefs.SetInt("coin", num);
+		PlayerPrefs.SetInt("coin", total);
 	}
 
 	public static int GetCoin()
@@ -102,9 +102,9 @@ public class GameSharedPref
 
 	public static void SetMaxLevel()
 	{
-		int num = PlayerPrefs.GetInt("max_level", 0);
-		num++;
-		PlayerPrefs.SetInt("max_level", num);
+		int maxLevel = PlayerPrefs.GetInt("max_level", 0);
+		maxLevel++;
+		PlayerPrefs.SetInt("max_level", maxLevel);
 	}
 
 	public static int GetMaxLevel()
@@ -114,20 +114,20 @@ public class GameSharedPref
 
 	public static void SetTowerBuy(string towerName)
 	{
-		string text = PlayerPrefs.GetString("tower_buy");
-		if (string.IsNullOrEmpty(text))
+		string towers = PlayerPrefs.GetString("tower_buy");
+		if (string.IsNullOrEmpty(towers))
 		{
-			text += towerName;
-			PlayerPrefs.SetString("tower_buy", text);
+			towers += towerName;
+			PlayerPrefs.SetString("tower_buy", towers);
 			return;
 		}
 		else
 		{
-			List<string> list = text.Split(';').ToList<string>();
+			List<string> list = towers.Split(';').ToList();
 			if (!list.Contains(towerName))
 			{
-				text = text + ";" + towerName;
-				PlayerPrefs.SetString("tower_buy", text);
+				towers = towers + ";" + towerName;
+				PlayerPrefs.SetString("tower_buy", towers);
 			}
 		}
 		D.Log(PlayerPrefs.GetString("tower_buy"));
@@ -135,17 +135,17 @@ public class GameSharedPref
 
 	public static List<string> GetTowerBuyList()
 	{
-		return PlayerPrefs.GetString("tower_buy").Split(';').ToList<string>();
+		return PlayerPrefs.GetString("tower_buy").Split(';').ToList();
 	}
 
 	public static bool IsTowerBuy(string towerName)
 	{
-		return GetTowerBuyList().SingleOrDefault((string d) => d == towerName) != null;
+		return GetTowerBuyList().SingleOrDefault(d => d == towerName) != null;
 	}
 
 	public static void ResetGame()
 	{
-		GameSharedPref.ResetGame(true);
+		ResetGame(true);
 	}
 
 	public static void ResetGame(bool isReload)
@@ -154,10 +154,10 @@ public class GameSharedPref
 		PlayerPrefs.SetString("tower_buy", string.Empty);
 		PlayerPrefs.SetString("tower_selection", string.Empty);
 		PlayerPrefs.SetInt("coin", 0);
-		GameSharedPref.SetCoin(500);
-		GameSharedPref.SetTowerBuy("TowerMachine");
-		GameSharedPref.SetTowerSelection("TowerMachine");
-		GameSharedPref.ResetStar();
+		SetCoin(500);
+		SetTowerBuy("TowerMachine");
+		SetTowerSelection("TowerMachine");
+		ResetStar();
 		AchivementManager.Instance.ResetAchievement();
 		if (isReload)
 		{
@@ -169,7 +169,7 @@ public class GameSharedPref
 	{
 		if (GetCurrentLevel() == GetMaxLevel() + 1 && GetMaxLevel() < 40)
 		{
-			GameSharedPref.SetMaxLevel();
+			SetMaxLevel();
 		}
 	}
 
@@ -185,8 +185,8 @@ public class GameSharedPref
 
 	public static void SetStar(int star)
 	{
-		int num = (GetStar(GetCurrentLevel()) < star) ? star : GetStar(GetCurrentLevel());
-		PlayerPrefs.SetInt("level" + GetCurrentLevel() + "_star", num);
+		int maxStar = (GetStar(GetCurrentLevel()) < star) ? star : GetStar(GetCurrentLevel());
+		PlayerPrefs.SetInt("level" + GetCurrentLevel() + "_star", maxStar);
 	}
 
 	public static int GetStar(int level)
@@ -204,8 +204,8 @@ public class GameSharedPref
 
 	public static void SaveScore(float score)
 	{
-		float num = PlayerPrefs.GetFloat("total_score") + score;
-		PlayerPrefs.SetFloat("total_score", num);
+		float total = PlayerPrefs.GetFloat("total_score") + score;
+		PlayerPrefs.SetFloat("total_score", total);
 	}
 
 	public static float GetTotalScore()
@@ -215,13 +215,13 @@ public class GameSharedPref
 
 	public static void SaveTotalStar()
 	{
-		int num = 0;
+		int total = 0;
 		for (int i = 1; i <= 40; i++)
 		{
-			num += GetStar(i);
+			total += GetStar(i);
 		}
-		PlayerPrefs.SetInt("total_star", num);
-		if (num > 0)
+		PlayerPrefs.SetInt("total_star", total);
+		if (total > 0)
 		{
 			GPSManager.Instance.PutStar();
 		}

@@ -24,21 +24,21 @@ public class MapUtils : MonoBehaviour
 
 	public static List<MapPosition> GetAllSelectAreas()
 	{
-		if (MapUtils.selectAreaList.Count > 0)
+		if (selectAreaList.Count > 0)
 		{
-			return MapUtils.selectAreaList;
+			return selectAreaList;
 		}
-		GameObject[] array = GameObject.FindGameObjectsWithTag("SelectArea");
-		for (int i = 0; i < array.Length; i++)
+		GameObject[] selectAreas = GameObject.FindGameObjectsWithTag("SelectArea");
+		for (int i = 0; i < selectAreas.Length; i++)
 		{
-			MapPosition item = new MapPosition(i, array[i].transform.position, Mathf.RoundToInt(array[i].transform.position.y * 10f));
-			MapUtils.selectAreaList.Add(item);
+			MapPosition item = new MapPosition(i, selectAreas[i].transform.position, Mathf.RoundToInt(selectAreas[i].transform.position.y * 10f));
+			selectAreaList.Add(item);
 		}
-		return MapUtils.selectAreaList;
+		return selectAreaList;
 	}
 
 	public static void ResetMap()
 	{
-		MapUtils.selectAreaList.Clear();
+		selectAreaList.Clear();
 	}
 }

@@ -35,8 +35,8 @@ public static class Utils
 	public static GameObject LoadPrefab(string path, bool setActive, bool dontDetroyOnLoad, Transform parent)
 	{
 		GameObject gameObject = UnityEngine.Object.Instantiate((GameObject)Resources.Load(path));
-		string[] array = path.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-		gameObject.name = array[array.Length - 1];
+		string[] parts = path.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+		gameObject.name = parts[parts.Length - 1];
 		if (dontDetroyOnLoad)
 		{
 			UnityEngine.Object.DontDestroyOnLoad(gameObject);
@@ -49,8 +49,8 @@ public static class Utils
 	public static GameObject LoadPrefapNGUI(string path, bool setActive, bool dontDetroyOnLoad, GameObject parent)
 	{
 		GameObject gameObject = NGUITools.AddChild(parent, (GameObject)Resources.Load(path));
-		string[] array = path.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-		gameObject.name = array[array.Length - 1];
+		string[] parts = path.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+		gameObject.name = parts[parts.Length - 1];
 		if (dontDetroyOnLoad)
 		{
 			UnityEngine.Object.DontDestroyOnLoad(gameObject);
@@ -61,11 +61,10 @@ public static class Utils
 
 	public static void Sort(this GameObject go, string layer)
 	{
-		Renderer[] componentsInChildren = go.GetComponentsInChildren<Renderer>();
-		if (componentsInChildren != null)
+		Renderer[] renderers = go.GetComponentsInChildren<Renderer>();
+		if (renderers != null)
 		{
-			Renderer[] array = componentsInChildren;
-			foreach (Renderer renderer in array)
+			foreach (Renderer renderer in renderers)
 			{
 				renderer.sortingLayerName = layer;
 				renderer.sortingOrder = 100;
@@ -81,54 +80,54 @@ public static class Utils
 
 	public static string Encrypt(string toEncrypt, bool useHashing)
 	{
-		byte[] array2;
+		byte[] keyArray;
 		byte[] bytes = Encoding.UTF8.GetBytes(toEncrypt);
-		string s = "ENCRYPTION_KEY_PLACEHOLDER";
+		string key = "ENCRYPTION_KEY_PLACEHOLDER";
 		if (useHashing)
 		{
-			MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
-			byte[] bytes2 = Encoding.UTF8.GetBytes(s);
-			array2 = mD5CryptoServiceProvider.ComputeHash(bytes2);
-			mD5CryptoServiceProvider.Clear();
+			MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+			byte[] keyBytes = Encoding.UTF8.GetBytes(key);
+			keyArray = md5.ComputeHash(keyBytes);
+			md5.Clear();
 		}
 		else
 		{
-			array2 = Encoding.UTF8.GetBytes(s);
+			keyArray = Encoding.UTF8.GetBytes(key);
 		}
-		TripleDESCryptoServiceProvider tripleDESCryptoServiceProvider = new TripleDESCryptoServiceProvider();
-		tripleDESCryptoServiceProvider.Key = array2;
-		tripleDESCryptoServiceProvider.Mode = CipherMode.ECB;
-		tripleDESCryptoServiceProvider.Padding = PaddingMode.PKCS7;
-		ICryptoTransform cryptoTransform = tripleDESCryptoServiceProvider.CreateEncryptor();
-		byte[] array = cryptoTransform.TransformFinalBlock(bytes, 0, bytes.Length);
-		tripleDESCryptoServiceProvider.Clear();
-		return Convert.ToBase64String(array, 0, array.Length);
+		TripleDESCryptoServiceProvider tripleDes = new TripleDESCryptoServiceProvider();
+		tripleDes.Key = keyArray;
+		tripleDes.Mode = CipherMode.ECB;
+		tripleDes.Padding = PaddingMode.PKCS7;
+		ICryptoTransform cryptoTransform = tripleDes.CreateEncryptor();
+		byte[] result = cryptoTransform.TransformFinalBlock(bytes, 0, bytes.Length);
+		tripleDes.Clear();
+		return Convert.ToBase64String(result, 0, result.Length);
 	}
 
 	public static string Decrypt(string cipherString, bool useHashing)
 	{
-		byte[] array2;
-		byte[] array = Convert.FromBase64String(cipherString);
-		string s = "ENCRYPTION_KEY_PLACEHOLDER";
+		byte[] keyArray;
+		byte[] bytes = Convert.FromBase64String(cipherString);
+		string key = "ENCRYPTION_KEY_PLACEHOLDER";
 		if (useHashing)
 		{
-			MD5CryptoServiceProvider mD5CryptoServiceProvider = new MD5CryptoServiceProvider();
-			byte[] bytes = Encoding.UTF8.GetBytes(s);
-			array2 = mD5CryptoServiceProvider.ComputeHash(bytes);
-			mD5CryptoServiceProvider.Clear();
+			MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+			byte[] keyBytes = Encoding.UTF8.GetBytes(key);
+			keyArray = md5.ComputeHash(keyBytes);
+			md5.Clear();
 		}
 		else
 		{
-			array2 = Encoding.UTF8.GetBytes(s);
+			keyArray = Encoding.UTF8.GetBytes(key);
 		}
-		TripleDESCryptoServiceProvider tripleDESCryptoServiceProvider = new TripleDESCryptoServiceProvider();
-		tripleDESCryptoServiceProvider.Key = array2;
-		tripleDESCryptoServiceProvider.Mode = CipherMode.ECB;
-		tripleDESCryptoServiceProvider.Padding = PaddingMode.PKCS7;
-		ICryptoTransform cryptoTransform = tripleDESCryptoServiceProvider.CreateDecryptor();
-		byte[] bytes2 = cryptoTransform.TransformFinalBlock(array, 0, array.Length);
-		tripleDESCryptoServiceProvider.Clear();
-		return Encoding.UTF8.GetString(bytes2);
+		TripleDESCryptoServiceProvider tripleDes = new TripleDESCryptoServiceProvider();
+		tripleDes.Key = keyArray;
+		tripleDes.Mode = CipherMode.ECB;
+		tripleDes.Padding = PaddingMode.PKCS7;
+		ICryptoTransform cryptoTransform = tripleDes.CreateDecryptor();
+		byte[] result = cryptoTransform.TransformFinalBlock(bytes, 0, bytes.Length);
+		tripleDes.Clear();
+		return Encoding.UTF8.GetString(result);
 	}
 
 	public static int TryDecrypt(string data, Action callback)
