@@ -44,7 +44,7 @@ public class CrossAdsManager : MonoBehaviour
             Debug.Log(Utils.Decrypt(crossAdsConfig.admobBanner, true));
             Debug.Log(Utils.Decrypt(crossAdsConfig.admobInter, true));
 
-            if (result.upgradeVersion > 8)
+            if (result.upgradeVersion > Constants.VERSION)
             {
                 if (GameContext.Instance.HasShowUpgradeVersion == false)
                 {

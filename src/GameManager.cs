@@ -83,7 +83,7 @@ public class GameManager : MonoBehaviour {
 		MapUtils.ResetMap ();
 		LoadTowers ();
 		StartCoroutine ("StartGame");
-		GameContext.Instance.SetGameState (1);
+		GameContext.Instance.SetGameState (GameContext.MAIN_GAME);
 		SoundManager.Instance.StopAllMusic ();
 	}
 

@@ -167,7 +167,7 @@ public class GameSharedPref
 
 	public static void PassLevel()
 	{
-		if (GetCurrentLevel() == GetMaxLevel() + 1 && GetMaxLevel() < 40)
+		if (GetCurrentLevel() == GetMaxLevel() + 1 && GetMaxLevel() < Constants.MAX_LEVEL)
 		{
 			SetMaxLevel();
 		}
@@ -196,7 +196,7 @@ public class GameSharedPref
 
 	public static void ResetStar()
 	{
-		for (int i = 1; i <= 40; i++)
+		for (int i = 1; i <= Constants.MAX_LEVEL; i++)
 		{
 			PlayerPrefs.DeleteKey("level" + i + "_star");
 		}
@@ -216,7 +216,7 @@ public class GameSharedPref
 	public static void SaveTotalStar()
 	{
 		int total = 0;
-		for (int i = 1; i <= 40; i++)
+		for (int i = 1; i <= Constants.MAX_LEVEL; i++)
 		{
 			total += GetStar(i);
 		}

@@ -35,19 +35,19 @@ public class PanelGameMode : MonoBehaviour {
 	public void OnClickCasule ()
 	{
 		// Modes 1, 2 and 3 are stored before loading the upgrade scene.
-		GameSharedPref.SetCurrentMode(1);
+		GameSharedPref.SetCurrentMode(Constants.MODE_CASULE);
 		Application.LoadLevel ("UpgradeScene");
 	}
 
 	public void OnClickTough ()
 	{
-		GameSharedPref.SetCurrentMode(2);
+		GameSharedPref.SetCurrentMode(Constants.MODE_TOUGH);
 		Application.LoadLevel ("UpgradeScene");
 	}
 
 	public void OnClickHeroic ()
 	{
-		GameSharedPref.SetCurrentMode(3);
+		GameSharedPref.SetCurrentMode(Constants.MODE_HEROIC);
 		Application.LoadLevel ("UpgradeScene");
 	}
 }

@@ -146,17 +146,17 @@ public class PopupSettings : MonoBehaviour {
 
     //tat bat hide
     public void OnClickHide() {
-        SettingGrid(0);
+        SettingGrid(SettingManager.HIDE_GRID);
     }
 
     //tat bat drag
     public void OnClickDrag() {
-        SettingGrid(1);
+        SettingGrid(SettingManager.DRAG_GRID);
     }
 
     //tat bat always
     public void OnClickAlway() {
-        SettingGrid(2);
+        SettingGrid(SettingManager.ALWAY_GRID);
     }
 
     /// <summary>

@@ -141,7 +141,7 @@ public class PopupVictory : MonoBehaviour
 		AchivementManager.Instance.CheckAchievement ();
 		
 		// The level is submitted only while the max level is 40 or less.
-		if(GameSharedPref.GetMaxLevel() <= 40) {
+		if(GameSharedPref.GetMaxLevel() <= Constants.MAX_LEVEL) {
 			GPSManager.Instance.PutLevel(GameSharedPref.GetMaxLevel());
 		}
 		

@@ -58,7 +58,7 @@ public class TowerItem : MonoBehaviour
         CircleTool.Instance.SetParent(towerTransform);
 
         // Order 20 draws the dragged tower above placed towers, which get 1 - zIndex.
-        Utils.SortSpriteTk2d(towerTransform.GetComponent<tk2dSprite>(), 20);
+        Utils.SortSpriteTk2d(towerTransform.GetComponent<tk2dSprite>(), SortOrders.TOWER_SPAWN);
         UIMainGameManager.Instance.HidePanelTower();
         UIMainGameManager.IsTouch = true;
 

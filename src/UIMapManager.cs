@@ -41,7 +41,7 @@ public class UIMapManager : SingletonGame<UIMapManager>
             GameSharedPref.SetTowerSelection("TowerMachine");
             SoundManager.Instance.SoundOn();
             SoundManager.Instance.MusicOn();
-            SettingManager.Instance.SetGrid(1);
+            SettingManager.Instance.SetGrid(SettingManager.DRAG_GRID);
             SettingManager.Instance.SetVibrate(0);
             // Marked last, so the defaults above are written only once per install unless
             // clearData wipes PlayerPrefs again.
