@@ -62,7 +62,7 @@ public class AchievementItem : MonoBehaviour
 
     public void OnClickReward()
     {
-        Rooster.SoundManager.Instance.PlaySound("UI_button");
+        SoundManager.Instance.PlaySound("UI_button");
         GameSharedPref.SetCoin(achieveGame.coinReward);
         PopupConfirm.Instance.Show("Success", "You received " + achieveGame.coinReward + " coins", () =>
             {

@@ -39,12 +39,12 @@ public class AchievementSceneManager : SingletonGame<AchievementSceneManager>
 		// Two button sounds play, at 0.05 s and 0.55 s after the scene starts.
 		DOTween.Sequence().AppendInterval(0.05f).AppendCallback(() =>
 		{
-			 Rooster.SoundManager.Instance.PlaySound("UI_button");
+			 SoundManager.Instance.PlaySound("UI_button");
 		});
 		
 		DOTween.Sequence().AppendInterval(0.55f).AppendCallback(() =>
 		{
-			 Rooster.SoundManager.Instance.PlaySound("UI_button");
+			 SoundManager.Instance.PlaySound("UI_button");
 		});
     }
 

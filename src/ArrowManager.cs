@@ -30,7 +30,7 @@ public class ArrowManager : MonoBehaviour {
 		trans.DOScale (Vector3.one * 0.9f, 0.4f).SetLoops (-1);
 		// Half-width of view in world units, derived from a fixed half-height of 3.2: a 16:9
 		// screen gives about 5.69.
-		camWidthMax = ((float)Screen.width / (float)Screen.height) * 3.2f;
+		camWidthMax = ((float)Screen.width / Screen.height) * 3.2f;
 	}
 
 	public void FollowTroopDeploy (Transform enemy, DirectionArrow arrow) {

@@ -171,7 +171,7 @@ public class CrossAdsManager : MonoBehaviour
         {
             AdsItem adsItem = crossAdsConfig.adsList[i];
 
-            CrossAdsItem uiItem = Instantiate(crossAdsItemPrefab, Vector3.zero, Quaternion.identity) as CrossAdsItem;
+            CrossAdsItem uiItem = Instantiate(crossAdsItemPrefab, Vector3.zero, Quaternion.identity);
             uiItem.name = i.ToString();
             uiItem.transform.parent = crossAdsGrid.transform;
 

@@ -53,7 +53,7 @@ public class Enemy : MonoBehaviour {
 
 	private List<Enemy> childEnemies = new List<Enemy>();
 	
-	public DG.Tweening.Tweener tween{ get; set;}
+	public Tweener tween{ get; set;}
 	
 	void Awake () {
 		spriteMain = GetComponent<tk2dSprite>();
@@ -285,7 +285,7 @@ public class Enemy : MonoBehaviour {
 	            RemoveJeeper();
 	        } 
 			
-			DG.Tweening.DOTween.Kill(enmTrans, false);
+			DOTween.Kill(enmTrans, false);
 			PoolUtils.Despawn(enmTrans);
 			SettingManager.Instance.Vibrate();
 			

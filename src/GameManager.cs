@@ -51,7 +51,7 @@ public class GameManager : MonoBehaviour {
 	/// text label level.
 	/// </summary>
 	public tk2dTextMesh txtLevel;
-	List<TowerItem> towerItemList = new System.Collections.Generic.List<TowerItem>();
+	List<TowerItem> towerItemList = new List<TowerItem>();
 
 	/// <summary>
 	/// Lazily looks up the scene object; returns null if no GameManager is in the scene.
@@ -142,7 +142,7 @@ public class GameManager : MonoBehaviour {
 		List<TowerAI> listTowerAI = TowerConfig.Instance.GetListSelectionTowerAI ().OrderByDescending(d => d.cost).ToList();
 		for(int i = 0; i < listTowerAI.Count; i++) {
 			TowerItem towerItem = TowerConfig.Instance.GetTowerItemByName(listTowerAI[i].towerAnim);
-			GameObject item = Instantiate (towerItem.gameObject, transform.position, Quaternion.identity) as GameObject;
+			GameObject item = Instantiate (towerItem.gameObject, transform.position, Quaternion.identity);
 
 			//cal pos
 			item.transform.parent = panelTower;
@@ -191,7 +191,7 @@ public class GameManager : MonoBehaviour {
 		Enemy[] enemies = FindObjectsOfType<Enemy>();
 		if (enemies.Length > 0) {
 			for (int i =0; i < enemies.Length; i++) {
-				DG.Tweening.DOTween.Kill(enemies[i].transform);
+				DOTween.Kill(enemies[i].transform);
 			}
 		}
 

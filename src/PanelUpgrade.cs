@@ -108,10 +108,9 @@ public class PanelUpgrade : MonoBehaviour
         // The index is held at 2 or below so it stays inside a 3-entry upgrade array.
         towerUpgrade = towerAI.towerUpgrades[towerPref.number_upgrade < 3 ? towerPref.number_upgrade : 2];
         lbCost.text = towerUpgrade.cost + " Coin";
-        string str = towerUpgrade.description;
         // Fills the [a], [r], [ti] and [ta] placeholders in the description with this step's
         // percentages.
-        lbDescription.text = str.Replace("[a]", towerUpgrade.attack.ToString()).Replace("[r]", towerUpgrade.range.ToString()).Replace("[ti]", towerUpgrade.timeImpact.ToString())
+        lbDescription.text = towerUpgrade.description.Replace("[a]", towerUpgrade.attack.ToString()).Replace("[r]", towerUpgrade.range.ToString()).Replace("[ti]", towerUpgrade.timeImpact.ToString())
             .Replace("[ta]", towerUpgrade.timeAttack.ToString());
     }
 

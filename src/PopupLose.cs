@@ -32,7 +32,7 @@ public class PopupLose : MonoBehaviour {
 	public void Show () {
 		txtScore.text = "Score : " + GameManager.Instance.totalPoint.ToString();
 		// Coins are 2% of the score, rounded up: 151 points gives ceil(3.02) = 4.
-		int coin = (int)System.Math.Ceiling((double)(GameManager.Instance.totalPoint * 0.02f));
+		int coin = (int)System.Math.Ceiling(GameManager.Instance.totalPoint * 0.02f);
 		txtCoin.text = coin.ToString();
 		transform.localPosition = new Vector3 (0, 38, 0);
 		SoundManager.Instance.StopAllMusic ();

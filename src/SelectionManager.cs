@@ -96,6 +96,6 @@ public class SelectionManager : MonoBehaviour {
     /// SingleOrDefault throws if two items share a towerAnim.
     /// </summary>
     public TowerSelectionItem GetTowerSelectionItem(string towerAnim) {
-        return towerSelectList.SingleOrDefault<TowerSelectionItem>(d => d.towerAI.towerAnim == towerAnim);
+        return towerSelectList.SingleOrDefault(d => d.towerAI.towerAnim == towerAnim);
     }
 }

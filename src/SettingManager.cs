@@ -108,8 +108,7 @@ public class SettingManager : MonoBehaviour {
 
 	public int GetGridStyle ()
 	{
-		int value = PlayerPrefs.GetInt ("setting_grid");
-		return value;
+		return PlayerPrefs.GetInt ("setting_grid");
 	}
 	
 	public void SetVibrate (int type)

@@ -31,8 +31,6 @@ public class TowerConfig : MonoBehaviour {
         if (GameSharedPref.GetTowerData() == null) {
             List<TowerPref> list = new List<TowerPref>();
             foreach (var item in towerList) {
-                float time_create = 0f;
-                int _yield = 0;
                 TowerPref towerPref = new TowerPref() {
                     name = item.towerAnim,
                     attack = item.attack,
@@ -40,8 +38,8 @@ public class TowerConfig : MonoBehaviour {
                     time_attack = item.timeAttack,
                     time_impact = item.timeImpact,
                     cost = item.cost,
-                    time_create = time_create,
-                    @yield = _yield,
+                    time_create = 0f,
+                    @yield = 0,
                 };
                 list.Add(towerPref);
             }
@@ -68,8 +66,6 @@ public class TowerConfig : MonoBehaviour {
                     }
                 }
                 foreach (var item in listTowerAI) {
-                    float time_create = 0f;
-                    int _yield = 0;
                     TowerPref towerPref = new TowerPref() {
                         name = item.towerAnim,
                         attack = item.attack,
@@ -77,8 +73,8 @@ public class TowerConfig : MonoBehaviour {
                         time_attack = item.timeAttack,
                         time_impact = item.timeImpact,
                         cost = item.cost,
-                        time_create = time_create,
-                        @yield = _yield,
+                        time_create = 0f,
+                        @yield = 0,
                     };
                     var list = towerData.tower_power.ToList();
                     list.Add(towerPref);
@@ -122,7 +118,6 @@ public class TowerConfig : MonoBehaviour {
     }
 
     public void SaveTower() {
-        string towerData = LevelLoader.ExportDataString(this.towerData);
-        GameSharedPref.SaveTower(towerData);
+        GameSharedPref.SaveTower(LevelLoader.ExportDataString(towerData));
     }
 }

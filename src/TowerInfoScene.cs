@@ -1,6 +1,7 @@
 using Rooster;
 using System.Linq;
 using UnityEngine;
+using DG.Tweening;
 
 public class TowerInfoScene : SingletonGame<TowerInfoScene>
 {
@@ -15,7 +16,7 @@ public class TowerInfoScene : SingletonGame<TowerInfoScene>
         foreach (var item in towerLists)
         {
             
-            GameObject tw = NGUITools.AddChild(gridMain.gameObject, towerInfoPref.gameObject);
+            GameObject tw = NGUITools.AddChild(gridMain.gameObject, towerInfoPref);
             TowerInfoItem item1 = tw.GetComponent<TowerInfoItem>();
             item1.SetTowerInfo(item);
         }
@@ -23,11 +24,11 @@ public class TowerInfoScene : SingletonGame<TowerInfoScene>
         gridMain.Reposition();
 
         // UI sounds play at 0.05 s and 0.55 s after the scene starts.
-        DG.Tweening.TweenSettingsExtensions.AppendCallback(DG.Tweening.TweenSettingsExtensions.AppendInterval(DG.Tweening.DOTween.Sequence(), 0.05f), () => {
+        DOTween.Sequence().AppendInterval(0.05f).AppendCallback(() => {
             SoundManager.Instance.PlaySound("UI_button");
         });
 
-        DG.Tweening.TweenSettingsExtensions.AppendCallback(DG.Tweening.TweenSettingsExtensions.AppendInterval(DG.Tweening.DOTween.Sequence(), 0.55f), () => {
+        DOTween.Sequence().AppendInterval(0.55f).AppendCallback(() => {
             SoundManager.Instance.PlaySound("UI_button");
         });
         AdmobManager.Instance.ShowBanner();

@@ -25,12 +25,9 @@ public class TowerTest : MonoBehaviour
 			newRotation.x = 0;
 			newRotation.y = 0;
 			this.gun.rotation = Quaternion.Slerp(this.gun.rotation, newRotation, Time.deltaTime*30f);
-			float frame;
-
-			Vector3 rot = gun.localEulerAngles;
-			Debug.Log(rot.z);
-			frame = 36 - (int)Mathf.Round(gun.localEulerAngles.z/10) % 36;
-		    anim.SetFrame((int)frame);
+			Debug.Log(gun.localEulerAngles.z);
+			int frame = 36 - (int)Mathf.Round(gun.localEulerAngles.z/10) % 36;
+		    anim.SetFrame(frame);
 		}
 	}
 

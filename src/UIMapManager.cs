@@ -63,8 +63,7 @@ public class UIMapManager : SingletonGame<UIMapManager>
         GoogleAnalyticManager.Instance.Init();
         // The badge count waits 0.1 s, which gives the achievement manager time to initialise
         // before it is read.
-        DG.Tweening.Sequence mySeq = DOTween.Sequence();
-        mySeq.AppendInterval(0.1f).AppendCallback(delegate
+        DOTween.Sequence().AppendInterval(0.1f).AppendCallback(delegate
         {
             SingletonGame<UIMapManager>.Instance.UpdateAchievement();
         });

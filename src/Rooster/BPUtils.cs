@@ -15,7 +15,7 @@ public static class BPUtils
         if (found != null) return found;
         GameObject prefab = Resources.Load(name) as GameObject;
         if (prefab == null) return null;
-        GameObject go = (GameObject)UnityEngine.Object.Instantiate(prefab);
+        GameObject go = UnityEngine.Object.Instantiate(prefab);
         go.name = name;
         return go.GetComponent<T>();
     }
