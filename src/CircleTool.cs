@@ -9,7 +9,7 @@ public class CircleTool : MonoBehaviour
     private static CircleTool instance;
     private Transform trans;
     private Vector3 posCurrent;
-    private Vector3 posCurrentInfo;
+    private Vector3 posCurrentUpgrade;
     private Vector3 posCurrentSell;
     private Vector3 scaleRange;
     public tk2dButton btnUpgrade;
@@ -20,7 +20,7 @@ public class CircleTool : MonoBehaviour
     private tk2dSprite spriteMain;
     public tk2dTextMesh txtCoinUpgrade;
     public tk2dTextMesh txtCoinSell;
-    tk2dSprite txtCoinUpgradeSprite;
+    tk2dSprite btnUpgradeSprite;
     private bool IsShow;
     private int costSell;
     private int costUpgrade;
@@ -45,13 +45,13 @@ public class CircleTool : MonoBehaviour
         trans = transform;
         // Rest positions kept so RemoveParent can hide the tool away from the playfield.
         posCurrent = trans.position;
-        posCurrentInfo = btnUpgrade.transform.position;
+        posCurrentUpgrade = btnUpgrade.transform.position;
         posCurrentSell = btnSell.transform.position;
 
         btnUpgrade.RegisterButtonListener(OnClickUpgrade);
         btnSell.RegisterButtonListener(OnClickSell);
         spriteMain = GetComponent<tk2dSprite>();
-        txtCoinUpgradeSprite = btnUpgrade.GetComponent<tk2dSprite>();
+        btnUpgradeSprite = btnUpgrade.GetComponent<tk2dSprite>();
     }
 
     public void SetParent(Transform towerParent)
@@ -108,16 +108,16 @@ public class CircleTool : MonoBehaviour
         txtCoinUpgrade.gameObject.SetActive(true);
         if (towerAI.numberUpgrade >= towerAI.towerUpgrades.Length)
         {
-            txtCoinUpgradeSprite.SetSprite("icon_upgrade_disable");
+            btnUpgradeSprite.SetSprite("icon_upgrade_disable");
             txtCoinUpgrade.text = "MAX";
         }
         else if (costUpgrade > GameManager.Instance.costGame)
         {
-            txtCoinUpgradeSprite.SetSprite("icon_upgrade_disable");
+            btnUpgradeSprite.SetSprite("icon_upgrade_disable");
         }
         else
         {
-            txtCoinUpgradeSprite.SetSprite("icon_upgrade");
+            btnUpgradeSprite.SetSprite("icon_upgrade");
         }
     }
 
@@ -132,7 +132,7 @@ public class CircleTool : MonoBehaviour
 
         if (costUpgrade <= GameManager.Instance.costGame && towerAI.numberUpgrade < towerAI.towerUpgrades.Length)
         {
-            txtCoinUpgradeSprite.SetSprite("icon_upgrade");
+            btnUpgradeSprite.SetSprite("icon_upgrade");
             txtCoinUpgrade.gameObject.SetActive(true);
         }
 
@@ -142,7 +142,7 @@ public class CircleTool : MonoBehaviour
     {
         trans.parent = null;
         trans.position = posCurrent;
-        btnUpgrade.transform.position = posCurrentInfo;
+        btnUpgrade.transform.position = posCurrentUpgrade;
         btnSell.transform.position = posCurrentSell;
         IsShow = false;
     }

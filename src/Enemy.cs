@@ -140,7 +140,7 @@ public class Enemy : MonoBehaviour {
 		
 		// Restarts at normal speed; slowing works through timeScale.
 		tween.timeScale = 1;
-		IsJammedJeeper(waypoint);
+		SpawnJeepRiders(waypoint);
 	}
 
 	public void ChangeDirection(Vector3 p) {
@@ -231,7 +231,7 @@ public class Enemy : MonoBehaviour {
 
 	void EnemyDieHP () {
 		// Riders are released before the carrier is despawned, so they keep walking.
-		IsJammedJeeperDead();
+		ReleaseJeepRiders();
 		HUDCoin.Spawn(enmTrans, coin);
 		EnemyDie ();
 		GameManager.Instance.UpdateCostGame((int)coin);
@@ -297,20 +297,20 @@ public class Enemy : MonoBehaviour {
 		    // under or over scenery.
 		    if (enemyType != EnemyType.Flying) {
 			    spriteMain.SortingOrder = 0;
-			    IsJammedJeeperSort(0);
+			    SortJeepRiders(0);
 		    }
 	    }
 	    //cau duoi song
 	    else if (string.Equals(tag, "DownBridge", System.StringComparison.Ordinal)) {
 		    if (enemyType != EnemyType.Flying) {
 			    spriteMain.SortingOrder = -2;
-			    IsJammedJeeperSort(-2);
+			    SortJeepRiders(-2);
 		    }
 	    }
 	    else if (string.Equals(tag, "TopBridge", System.StringComparison.Ordinal)) {
 		    if (enemyType != EnemyType.Flying) {
 			    spriteMain.SortingOrder = 5;
-			    IsJammedJeeperSort(5);
+			    SortJeepRiders(5);
 		    }
 	    }
 	}
@@ -376,7 +376,7 @@ public class Enemy : MonoBehaviour {
 	}
 	
 //////////Jeeper
-	public void IsJammedJeeper(WayPointEnemy wayPoint) {
+	public void SpawnJeepRiders(WayPointEnemy wayPoint) {
 		if(!IsJeep) {
 			return;
 		}
@@ -397,7 +397,7 @@ public class Enemy : MonoBehaviour {
 		}
 	}
 
-	public void IsJammedJeeperDead() {
+	public void ReleaseJeepRiders() {
 		if(!IsJeep) {
 			return;
 		}
@@ -411,7 +411,7 @@ public class Enemy : MonoBehaviour {
 		childEnemies.Clear();
 	}
 
-	public void IsJammedJeeperSort(int sort) {
+	public void SortJeepRiders(int sort) {
 		if(!IsJeep) {
 			return;
 		}

@@ -21,11 +21,11 @@ public class ModeWave : MonoBehaviour {
 	/// <summary>
 	/// Number of waves in the level, used to mark the last wave.
 	/// </summary>
-	int leng;
+	int numberWave;
 
 	public void Init () {
 		numberLife = LevellManager.Instance.levelData.life;
-		leng = LevellManager.Instance.levelData.waves.Length;
+		numberWave = LevellManager.Instance.levelData.waves.Length;
 		panelNormal.SetActive (true);
 		txtLife.gameObject.SetActive (true);
 		txtLife.text = numberLife.ToString ();
@@ -37,10 +37,10 @@ public class ModeWave : MonoBehaviour {
 
 	public void UpdateWave (int wave) {
 		// wave starts at 1, so the last wave shows "FINAL WAVE" instead of "Wave : n / n".
-		if (wave == leng)
+		if (wave == numberWave)
 			txtWave.text = "FINAL WAVE";
 		else
-			txtWave.text = "Wave : " + wave + " / " + leng;
+			txtWave.text = "Wave : " + wave + " / " + numberWave;
 
 		// The pass_wave achievement counts only while lives are left.
 		if (numberLife > 0)

@@ -22,7 +22,7 @@ public class PopupLose : MonoBehaviour {
 			if (instance == null) {
 				UIMainGameManager.Instance.ShowRoot();
 				Time.timeScale = 1;
-				GameObject go = Utils.LoadPrefapNGUI("[PopupDefeat]", true, false, GameObject.Find("UI Root"));
+				GameObject go = Utils.LoadPrefabNGUI("[PopupDefeat]", true, false, GameObject.Find("UI Root"));
 				instance = go.GetComponent<PopupLose>();
 			}
 			return instance;

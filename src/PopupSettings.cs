@@ -110,8 +110,8 @@ public class PopupSettings : MonoBehaviour {
 
             // Inside a scene that has a TowerSound, music comes from it; otherwise the home track
             // plays.
-            TowerSound instance = FindObjectOfType<TowerSound>();
-            if (instance != null)
+            TowerSound towerSound = FindObjectOfType<TowerSound>();
+            if (towerSound != null)
                 TowerSound.Instance.PlayMusic();
             else
                 SoundManager.Instance.PlayMusic("home_music");
@@ -198,7 +198,7 @@ public class PopupSettings : MonoBehaviour {
 
             // The delegate is kept so Show can detach it; otherwise every later tween finish would
             // run it again.
-            tweenPosDel = new EventDelegate(OnFinish1);
+            tweenPosDel = new EventDelegate(OnFinishShowGroup);
             tweenPosition.onFinished.Add(tweenPosDel);
         }
         else {
@@ -209,7 +209,7 @@ public class PopupSettings : MonoBehaviour {
         }
     }
 
-    private void OnFinish1() {
+    private void OnFinishShowGroup() {
         SettingControlManager.Instance.ShowGroup();
     }
 

@@ -22,7 +22,7 @@ public class PopupVictory : MonoBehaviour
 				UIMainGameManager.Instance.ShowRoot ();
 				Time.timeScale = 1.0f;
 
-				GameObject obj = Utils.LoadPrefapNGUI ("[PopupVictory]", true, false, GameObject.Find ("UI Root"));
+				GameObject obj = Utils.LoadPrefabNGUI ("[PopupVictory]", true, false, GameObject.Find ("UI Root"));
 				instance = obj.GetComponent<PopupVictory> ();
 			}
 			return instance;

@@ -11,7 +11,7 @@ public class SelectionItem : MonoBehaviour {
     private void OnClick() {
         SoundManager.Instance.PlaySound("UI_button2");
         // The last equipped tower can never be removed.
-        if (SelectionManager.Instance.CantNotRemove())
+        if (SelectionManager.Instance.CantRemove())
             return;
         if (iconSprite.gameObject.activeSelf && HasPut) {
             HasPut = false;

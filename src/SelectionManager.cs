@@ -81,7 +81,7 @@ public class SelectionManager : MonoBehaviour {
     /// <summary>
     /// True when exactly one slot is filled, which blocks removing it.
     /// </summary>
-    public bool CantNotRemove() {
+    public bool CantRemove() {
         int count = selectionItemList.Count(d => d.HasPut == true);
         if (count == 1)
             return true;

@@ -57,7 +57,7 @@ public abstract class Tower : MonoBehaviour
     public Enemy target { get; set; }
     public MapPosition mapPosition { get; set; }
     public int sortOrderBegin { get; set; }
-    public int GetLengthFrames { get; set; }
+    public int numberFrames { get; set; }
     public int numberUpgrade { get; set; }
 
     public virtual void Awake()
@@ -75,7 +75,7 @@ public abstract class Tower : MonoBehaviour
         {
             // Rotating towers keep one clip per level and pick a frame for the aim direction;
             // level 1's frame count is cached.
-            GetLengthFrames = anim.GetClipByName(towerAnim + "_level_" + (numberUpgrade + 1)).frames.Length;
+            numberFrames = anim.GetClipByName(towerAnim + "_level_" + (numberUpgrade + 1)).frames.Length;
         }
     }
 

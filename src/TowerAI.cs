@@ -200,7 +200,7 @@ public  abstract class TowerAI : Tower
                     this.gun.rotation = Quaternion.Slerp(this.gun.rotation, newRotation, Time.deltaTime * 20F);
                     // Maps the z angle onto sprite frames. With 36 frames, each frame covers 10°,
                     // so 90° gives 36 - 9 = 27.
-                    int frame = GetLengthFrames - (int)Mathf.Round(gun.localEulerAngles.z / (360f / GetLengthFrames)) % GetLengthFrames;
+                    int frame = numberFrames - (int)Mathf.Round(gun.localEulerAngles.z / (360f / numberFrames)) % numberFrames;
                     anim.SetFrame(frame);
                 }
                 // IsFire makes Fire start once per target. ChangeTarget clears it.

@@ -19,35 +19,35 @@ public class TowerInfoItem : MonoBehaviour
         this.towerAI = towerAI;
 
         // Upgrade cost is half the cost plus 12%, floored. A cost of 100 gives 50 + 12 = 62.
-        int TowerUpgradeCost = Mathf.FloorToInt(towerAI.cost / 2 + towerAI.cost * 0.12f);
+        int towerUpgradeCost = Mathf.FloorToInt(towerAI.cost / 2 + towerAI.cost * 0.12f);
 
         iconTower.spriteName = towerAI.towerAnim;
         txtTowerName.text = towerAI.towerName;
         // [00FFFFFF] colours the value with NGUI markup, and [-] restores the previous colour.
         txtAttack.text = "Attack : [00FFFFFF]" + towerAI.attack + " DMG[-]";
 
-        string _textRange = string.Empty;
+        string textRange = string.Empty;
         if (towerAI.towerFeature == TowerFeature.SingleTarget)
         {
             // Laser and Rocket are SingleTarget but are labelled as area towers.
             if (towerAI.towerType == TowerType.Laser || towerAI.towerType == TowerType.Rocket)
             {
-                _textRange = "area target";
+                textRange = "area target";
             }
             else
             {
-                _textRange = "single target";
+                textRange = "single target";
             }
         }
         else if (towerAI.towerFeature == TowerFeature.MultiTarget)
         {
-            _textRange = "around target";
+            textRange = "around target";
         }
-        txtRange.text = "Range : [00FFFFFF]" + towerAI.range + " tiles[-], " + _textRange;
+        txtRange.text = "Range : [00FFFFFF]" + towerAI.range + " tiles[-], " + textRange;
 
         txtTimeAttack.text = "Time Attack : [00FFFFFF]" + towerAI.timeAttack+" seconds[-]";
         txtTimeImpact.text = "Slow : [00FFFFFF]" + towerAI.timeImpact + " seconds[-]";
-        txtCost.text = "Cost : [00FFFFFF]" + towerAI.cost+"$[-], upgrade : [00FFFFFF]"+TowerUpgradeCost+ "$[-]";
+        txtCost.text = "Cost : [00FFFFFF]" + towerAI.cost+"$[-], upgrade : [00FFFFFF]"+towerUpgradeCost+ "$[-]";
         // Only the first upgrade is shown; towerUpgrades needs at least one entry.
         txtUpgrade1.text = "Upgrade tower : " + this.GetString(towerAI.towerUpgrades[0]);
 

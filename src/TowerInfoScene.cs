@@ -17,8 +17,8 @@ public class TowerInfoScene : SingletonGame<TowerInfoScene>
         {
             
             GameObject tw = NGUITools.AddChild(gridMain.gameObject, towerInfoPref);
-            TowerInfoItem item1 = tw.GetComponent<TowerInfoItem>();
-            item1.SetTowerInfo(item);
+            TowerInfoItem towerInfoItem = tw.GetComponent<TowerInfoItem>();
+            towerInfoItem.SetTowerInfo(item);
         }
         // Called once after all children are added, so the grid lays them out in one pass.
         gridMain.Reposition();

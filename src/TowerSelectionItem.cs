@@ -56,10 +56,10 @@ public class TowerSelectionItem : MonoBehaviour {
         SelectionItem item = SelectionManager.Instance.selectionItemList.SingleOrDefault(d => d.HasPut && d.towerAI.towerAnim == towerAI.towerAnim);
 
         if (item == null) {
-            SelectionItem item1 = SelectionManager.Instance.selectionItemList.FirstOrDefault(d => d.HasPut == false);
-            if (item1 != null) {
+            SelectionItem freeItem = SelectionManager.Instance.selectionItemList.FirstOrDefault(d => d.HasPut == false);
+            if (freeItem != null) {
                 lightSelect.gameObject.SetActive(true);
-                item1.Put(towerAI);
+                freeItem.Put(towerAI);
                 if (towerAI.towerType == TowerType.Tesla)
                     SingletonGame<AchivementManager>.Instance.AddObjectAndCheck("equip_tesla");
                 else if (towerAI.towerType == TowerType.Laser)

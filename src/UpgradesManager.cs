@@ -37,24 +37,24 @@ public class UpgradesManager : MonoBehaviour
         // Sorted by buy cost, so the first icon and the panel shown by default belong to the
         // cheapest owned tower.
         List<TowerAI> listTowers = TowerConfig.Instance.towerList.OrderBy(d => d.buyCost).ToList();
-        List<TowerAI> listTowers2 = new List<TowerAI>();
+        List<TowerAI> ownedTowers = new List<TowerAI>();
         foreach (TowerAI a in listTowers)
         {
             if (GameSharedPref.IsTowerBuy(a.towerAnim))
             {
-                listTowers2.Add(a);
+                ownedTowers.Add(a);
             }
         }
 
-        for (int i = 0; i < listTowers2.Count; i++)
+        for (int i = 0; i < ownedTowers.Count; i++)
         {
-            TowerAI towerAI = listTowers2[i];
-            GameObject prefap = NGUITools.AddChild(gridTower.gameObject, towerPrefap.gameObject);
+            TowerAI towerAI = ownedTowers[i];
+            GameObject item = NGUITools.AddChild(gridTower.gameObject, towerPrefap.gameObject);
             // The child is named after its cost, zero-padded so the UIGrid's name sort keeps the cost
             // order.
-            prefap.name = towerAI.buyCost.ToString("00000");
+            item.name = towerAI.buyCost.ToString("00000");
 
-            TowerIcon towerIcon = prefap.GetComponent<TowerIcon>();
+            TowerIcon towerIcon = item.GetComponent<TowerIcon>();
             towerIcon.towerAI = towerAI;
             towerIcon.Init();
 

@@ -46,7 +46,7 @@ public static class Utils
 		return gameObject;
 	}
 
-	public static GameObject LoadPrefapNGUI(string path, bool setActive, bool dontDetroyOnLoad, GameObject parent)
+	public static GameObject LoadPrefabNGUI(string path, bool setActive, bool dontDetroyOnLoad, GameObject parent)
 	{
 		GameObject gameObject = NGUITools.AddChild(parent, (GameObject)Resources.Load(path));
 		string[] parts = path.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
