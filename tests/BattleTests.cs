@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Commands;
 
-// Battle jobs (wave and timer levels, building towers, towers fighting, the jeep), driven from the host's start.
+// Battles (wave and timer levels, building towers, towers fighting, the jeep), driven from the host's start.
 public class BattleTests
 {
 	// World map with the level open, the equipped towers (bought too), any other setup, then the level on Casual;

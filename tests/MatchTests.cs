@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static Commands;
 
-// In-match jobs (circle tool, air strike, pause menu, victory, defeat, camera, scenery, aim test), driven from the host's start.
+// In a match (circle tool, air strike, pause menu, victory, defeat, camera, scenery, aim test), driven from the host's start.
 public class MatchTests
 {
 	static Play Game(int level = 1, string mode = "Casule")

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static Commands;
 
-// Menu jobs, driven from the host's start by the player's typed commands.
+// The menus, driven from the host's start by the player's typed commands.
 public class MenuTests
 {
 	// Runs the commands, lets a frame pass (a loaded scene starts), then shows the screen after their log lines.

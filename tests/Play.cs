@@ -10,7 +10,7 @@ public class Play : IDisposable
 
 	public Play()
 	{
-		// The cross-promotion's new game counts as downloaded, so its prompt stands over no other job's screen.
+		// The cross-promotion's new game counts as downloaded, so its prompt stands over no other screen.
 		UnityEngine.PlayerPrefs.FilePath = prefs;
 		UnityEngine.PlayerPrefs.SetInt("download_new_game", 1);
 		Host = new GameHost(prefs);
