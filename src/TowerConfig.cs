@@ -57,7 +57,7 @@ public class TowerConfig : MonoBehaviour {
                 foreach (var item in towerList) {
                     // The inner loop only guards against empty saved data: with no saved entries,
                     // nothing is found missing.
-                    foreach (var item1 in towerData.tower_power) {
+                    foreach (var savedPref in towerData.tower_power) {
                         TowerPref towerPref = towerData.tower_power.SingleOrDefault(d => d.name == item.towerAnim);
                         if (towerPref == null) {
                             listTowerAI.Add(item);

@@ -11,10 +11,10 @@ public class TowerMachine : TowerAI
 {
     public override void OnFireTarget(Enemy enemy,Action action)
     {
-        BulletMachine missBullet = PoolUtils.Spawn<BulletMachine>(bullet, gun.position, Quaternion.identity);
-        missBullet.tower = this;
-        missBullet.enemy = enemy;
-        missBullet.Move();
+        BulletMachine bulletMachine = PoolUtils.Spawn<BulletMachine>(bullet, gun.position, Quaternion.identity);
+        bulletMachine.tower = this;
+        bulletMachine.enemy = enemy;
+        bulletMachine.Move();
         TowerSound.Instance.PlayGunMachineShoot();
     }
 

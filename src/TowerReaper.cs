@@ -7,8 +7,8 @@ using UnityEngine;
 
 public class TowerReaper : TowerAI
 {
-    BulletReaper bl;
-    BulletReaper bl1;
+    BulletReaper bulletLeft;
+    BulletReaper bulletRight;
     Vector2 posBullet;
     /// <summary>
     /// Fires two bullets per shot, 0.1 units left and right of the gun. The left one moves with
@@ -18,19 +18,19 @@ public class TowerReaper : TowerAI
     {
         posBullet.x = gun.position.x-0.1f;
         posBullet.y = gun.position.y;
-        bl = PoolUtils.Spawn<BulletReaper>(bullet, posBullet, Quaternion.identity);
-        bl.tower = this;
-        bl.enemy = enemy;
-        bl.Move(true);
-        bl.blRenderer.enabled = false;
+        bulletLeft = PoolUtils.Spawn<BulletReaper>(bullet, posBullet, Quaternion.identity);
+        bulletLeft.tower = this;
+        bulletLeft.enemy = enemy;
+        bulletLeft.Move(true);
+        bulletLeft.blRenderer.enabled = false;
 
         posBullet.x = gun.position.x + 0.1f;
         posBullet.y = gun.position.y;
-        bl1 = PoolUtils.Spawn<BulletReaper>(bullet, posBullet, Quaternion.identity);
-        bl1.tower = this;
-        bl1.enemy = enemy;
-        bl1.Move(false);
-        bl1.blRenderer.enabled = false;
+        bulletRight = PoolUtils.Spawn<BulletReaper>(bullet, posBullet, Quaternion.identity);
+        bulletRight.tower = this;
+        bulletRight.enemy = enemy;
+        bulletRight.Move(false);
+        bulletRight.blRenderer.enabled = false;
 
         // Both bullets stay hidden until this reveals them together after 0.018 s.
         StartCoroutine("ShowBullet");
@@ -40,8 +40,8 @@ public class TowerReaper : TowerAI
     IEnumerator ShowBullet()
     {
         yield return new WaitForSeconds(0.018f);
-        bl.blRenderer.enabled = true;
-        bl1.blRenderer.enabled = true;
+        bulletLeft.blRenderer.enabled = true;
+        bulletRight.blRenderer.enabled = true;
     }
 
     public override void OnFireImpact(HashSet<Enemy> enemyList, Action callback)

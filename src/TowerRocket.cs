@@ -11,10 +11,10 @@ public class TowerRocket : TowerAI
 {
     public override void OnFireTarget(Enemy enemy,Action action)
     {
-        BulletRocket missBullet = PoolUtils.Spawn<BulletRocket>(bullet, gun.position, Quaternion.identity);
-        missBullet.tower = this;
-        missBullet.enemy = enemy;
-        missBullet.Move();
+        BulletRocket bulletRocket = PoolUtils.Spawn<BulletRocket>(bullet, gun.position, Quaternion.identity);
+        bulletRocket.tower = this;
+        bulletRocket.enemy = enemy;
+        bulletRocket.Move();
         TowerSound.Instance.PlayGunMachineShoot();
     }
 

@@ -11,10 +11,10 @@ public class TowerTesla : TowerAI
 {
     public override void OnFireTarget(Enemy enemy,Action action)
     {
-        BulletTesla missBullet = PoolUtils.Spawn<BulletTesla>(bullet, gun.position, Quaternion.identity);
-        missBullet.tower = this;
-        missBullet.enemy = enemy;
-        missBullet.Move();
+        BulletTesla bulletTesla = PoolUtils.Spawn<BulletTesla>(bullet, gun.position, Quaternion.identity);
+        bulletTesla.tower = this;
+        bulletTesla.enemy = enemy;
+        bulletTesla.Move();
         TowerSound.Instance.PlayThunderShoot();
     }
 
